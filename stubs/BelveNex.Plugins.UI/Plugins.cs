@@ -1,0 +1,28 @@
+// Stand-in for the designer's plug-in framework: the plug-in attribute, the parameters in which
+// a step's settings are stored, and the binder contract by which the host saves and loads them.
+using System;
+using System.Collections.Generic;
+using BelveNex.Plugins.UI.WPF;
+
+namespace BelveNex.Plugins
+{
+    /// <summary>Marks a plug-in presentation and names the class that defines the plug-in.</summary>
+    [AttributeUsage(AttributeTargets.Class)]
+    public class PluginAttribute : Attribute
+    {
+        public Type DefinedBy { get; set; }
+    }
+
+    /// <summary>The stored settings of one step, by name.</summary>
+    public class ActivityParameters : Dictionary<string, object>
+    {
+        public string ActivityId { get; set; }
+    }
+
+    /// <summary>A step's binder: the host loads it from the step's parameters and saves it back.</summary>
+    public interface IActivityBinder
+    {
+        void Save(ActivityParameters parameters, ActivityPropertyPane pane);
+        void Load(ActivityParameters parameters, ActivityPropertyPane pane);
+    }
+}
