@@ -5,6 +5,29 @@ namespace BelveNex.Resources.Plugins.Dissection
     /// <summary>The Dissection plug-in's strings and icons.</summary>
     public static class R
     {
+        public const string ErrorCreatingIWindow = "Could not read the objects of the matching window.";
+        public const string NoMatches = "No matches";
+        public const string ObjectBrowserNoMatchingWindows = "No open window matches the window filters.";
+        public const string SelectAtLeastOneObject = "Add at least one object, or clear 'Must contain objects'.";
+        public const string SpecifyDataset = "Please specify a dataset name.";
+        public const string SpecifyEnableAtLeastOneProperty = "Please enable at least one property.";
+        public const string SpecifyObjectClass = "Please specify the object class.";
+        public const string SpecifyObjectFilter = "Please tick at least one object criterion.";
+        public const string SpecifyObjectName = "Please specify the object name.";
+        public const string SpecifyObjectPosition = "Please specify both the X and the Y position.";
+        public const string SpecifyObjectType = "Please specify the object type.";
+        public const string SpecifyObjectValue = "Please specify the object value.";
+        public const string SpecifyValidCoordinate = "Please specify a valid coordinate.";
+        public const string SpecifyValidDataset = "Please specify a valid dataset name.";
+        public const string SpecifyValidExclusions = "Please specify the windows to exclude.";
+        public const string SpecifyValidInclusions = "Please specify the windows to include.";
+        public const string SpecifyValidPropertyValue_f = "Please specify a value for the property '{0}'.";
+        public const string SpecifyValidSize = "Please specify a valid size.";
+        public const string SpecifyValidVariable = "Please specify a valid variable.";
+        public const string SpecifyVariable = "Please specify a variable name.";
+        public const string SpecifyWindowFilter = "Please tick at least one window filter.";
+        public const string SpecifyWindowFilterValue = "Please specify a value for the ticked window filter.";
+
         public static Icon ActionInput { get { return LoadIcon("ActionInput"); } }
         public static Icon ActionInteractivity { get { return LoadIcon("ActionInteractivity"); } }
         public static Icon ActionWebBrowser { get { return LoadIcon("ActionWebBrowser"); } }

@@ -2,7 +2,6 @@
 // a step's settings are stored, and the binder contract by which the host saves and loads them.
 using System;
 using System.Collections.Generic;
-using BelveNex.Plugins.UI.WPF;
 
 namespace BelveNex.Plugins
 {
@@ -19,10 +18,13 @@ namespace BelveNex.Plugins
         public string ActivityId { get; set; }
     }
 
-    /// <summary>A step's binder: the host loads it from the step's parameters and saves it back.</summary>
+    /// <summary>
+    /// A step's binder: the host loads it from the step's parameters and saves it back. The pane
+    /// is the editor that shows the step, or null.
+    /// </summary>
     public interface IActivityBinder
     {
-        void Save(ActivityParameters parameters, ActivityPropertyPane pane);
-        void Load(ActivityParameters parameters, ActivityPropertyPane pane);
+        void Save(ActivityParameters parameters, object pane);
+        void Load(ActivityParameters parameters, object pane);
     }
 }

@@ -72,7 +72,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.Window
         }
 
         // If insert key is hit, update mouse position
-        private void ActivityPropertyPane_KeyUp(object sender, KeyEventArgs e)
+        private void ActivityPropertyPane_KeyUp(object sender, System.Windows.Input.KeyEventArgs e)
         {
             BamMoveBinder binder = (BamMoveBinder)Binder;
             if (e.Key == Key.Insert && binder.Placement == WindowPlacement.ScreenPosition)

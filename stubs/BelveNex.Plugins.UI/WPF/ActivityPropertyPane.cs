@@ -1,6 +1,14 @@
 // Stand-in for the designer's plug-in framework: the base of every property pane, with the events
-// the host raises and the methods by which it raises them.
+// the host raises, the methods by which it raises them, and the services a pane calls.
+using System;
+using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Interop;
+using System.Windows.Media;
+using BelveNex.Plugins.UI.WPF.Controls;
+using BelveNex.Utilities.WinApi.Enum;
+using Win32 = BelveNex.Utilities.WinApi.Windows;
 
 namespace BelveNex.Plugins.UI.WPF
 {
@@ -43,6 +51,69 @@ namespace BelveNex.Plugins.UI.WPF
         public void RaiseEditorDestroying()
         {
             EditorDestroying?.Invoke(this, new EditorDestroyingEventArgs());
+        }
+
+        /// <summary>The window that holds the pane.</summary>
+        public Window ActionWindow => Window.GetWindow(this);
+
+        /// <summary>Returns isValid; when false, brings the field into view and shows the message on it.</summary>
+        public bool Validate(IValidatingControl control, bool isValid, string message)
+        {
+            if (isValid) return true;
+            (control as FrameworkElement)?.BringIntoView();
+            control.FailValidation(message);
+            return false;
+        }
+
+        /// <summary>Like Validate, for plain WPF controls: an error border, the message below the control, and focus.</summary>
+        public bool ValidatePlain(Control control, bool isValid, string message)
+        {
+            if (isValid) return true;
+            var style = new Style(control.GetType());
+            style.Setters.Add(new Setter(Control.BorderBrushProperty, Brushes.Red));
+            style.Setters.Add(new Setter(Control.BorderThicknessProperty, new Thickness(2)));
+            control.Style = style;
+            control.ToolTip = new ToolTip { Content = message, PlacementTarget = control, Placement = PlacementMode.Bottom, IsOpen = true };
+            control.BringIntoView();
+            control.Focus();
+            return false;
+        }
+
+        public void ClearPlainValidation(Control control)
+        {
+            if (control.ToolTip is ToolTip toolTip) toolTip.IsOpen = false;
+            control.ToolTip = null;
+            control.Style = null;
+        }
+
+        /// <summary>Hides or shows the window that holds the pane, while the user points at the screen.</summary>
+        public void SetWindowVisibility(bool show)
+        {
+            SetWindowVisibility(show, IntPtr.Zero);
+        }
+
+        /// <summary>Hides or shows the pane's window and also the given dialog window.</summary>
+        public void SetWindowVisibility(bool show, IntPtr handle)
+        {
+            var command = show ? SW.SW_SHOW : SW.SW_HIDE;
+            var window = ActionWindow;
+            if (window != null) Win32.ShowWindow(new WindowInteropHelper(window).Handle, command);
+            if (handle != IntPtr.Zero) Win32.ShowWindow(handle, command);
+        }
+
+        /// <summary>Opens the expression builder on the field whose button was clicked, and writes the result back.</summary>
+        public void LaunchExpressionBuilder(object sender)
+        {
+            if (!(sender is InputControl field)) return;
+            var expression = new System.Windows.Controls.TextBox { Text = field.Text, AcceptsReturn = true, MinHeight = 80 };
+            var ok = new Button { Content = "OK", IsDefault = true };
+            var dialog = new Window
+            {
+                Title = "Expression builder", Owner = ActionWindow, Width = 400, SizeToContent = SizeToContent.Height,
+                Content = new StackPanel { Children = { expression, ok, new Button { Content = "Cancel", IsCancel = true } } }
+            };
+            ok.Click += (s, e) => dialog.DialogResult = true;
+            if (dialog.ShowDialog() == true) field.Text = expression.Text;
         }
     }
 }

@@ -1,0 +1,27 @@
+// Stand-in for the designer's plug-in framework: the services a plug-in component calls.
+using System;
+using System.Diagnostics;
+using System.Reflection;
+
+namespace BelveNex.Plugins
+{
+    public static class AmPluginComponent
+    {
+        /// <summary>Writes a message of the given level (1 = error) to the log.</summary>
+        public static void WriteToWindowsLog(int level, string message)
+        {
+            Trace.WriteLine($"[{level}] {message}");
+        }
+    }
+
+    public static class EnumExtensions
+    {
+        /// <summary>Calls back for each field of the enum, with its value, until the callback returns false.</summary>
+        public static void EnumEnums(Type enumType, Func<object, FieldInfo, bool> callback)
+        {
+            foreach (var field in enumType.GetFields(BindingFlags.Public | BindingFlags.Static))
+                if (!callback(field.GetValue(null), field))
+                    return;
+        }
+    }
+}

@@ -1,0 +1,106 @@
+// Stand-in for the designer's input controls: a text box and a combo box, each with an
+// expression button beside it, that show a validation failure on themselves.
+using System.Collections;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+using System.Windows.Media;
+
+namespace BelveNex.Plugins.UI.WPF.Controls
+{
+    public interface IValidatingControl
+    {
+        void FailValidation(string message);
+    }
+
+    /// <summary>Base of the input controls: the text, the expression button and the validation marking.</summary>
+    public abstract class InputControl : UserControl, IValidatingControl
+    {
+        public static readonly DependencyProperty TextProperty = DependencyProperty.Register(
+            nameof(Text), typeof(string), typeof(InputControl),
+            new FrameworkPropertyMetadata(string.Empty, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+
+        public static readonly RoutedEvent ButtonClickEvent = EventManager.RegisterRoutedEvent(
+            nameof(ButtonClick), RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(InputControl));
+
+        private readonly Control field;
+
+        protected InputControl(Control field, DependencyProperty fieldText)
+        {
+            this.field = field;
+            field.SetBinding(fieldText, new Binding(nameof(Text)) { Source = this, Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
+            var button = new Button { Content = "...", Width = 24 };
+            button.Click += (sender, e) => RaiseEvent(new RoutedEventArgs(ButtonClickEvent, this));
+            DockPanel.SetDock(button, Dock.Right);
+            Content = new DockPanel { Children = { button, field } };
+        }
+
+        public string Text
+        {
+            get => (string)GetValue(TextProperty);
+            set => SetValue(TextProperty, value);
+        }
+
+        public event RoutedEventHandler ButtonClick
+        {
+            add => AddHandler(ButtonClickEvent, value);
+            remove => RemoveHandler(ButtonClickEvent, value);
+        }
+
+        /// <summary>Marks the field red with the message as its tip and focuses it; the next edit clears the mark.</summary>
+        public void FailValidation(string message)
+        {
+            field.BorderBrush = Brushes.Red;
+            field.ToolTip = message;
+            field.Focus();
+        }
+
+        protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
+        {
+            base.OnPropertyChanged(e);
+            if (e.Property == TextProperty && field != null)
+            {
+                field.ClearValue(BorderBrushProperty);
+                field.ClearValue(ToolTipProperty);
+            }
+        }
+    }
+
+    public class TextBox : InputControl
+    {
+        public TextBox() : base(new System.Windows.Controls.TextBox(), System.Windows.Controls.TextBox.TextProperty)
+        {
+        }
+    }
+
+    public class ComboBox : InputControl
+    {
+        private readonly System.Windows.Controls.ComboBox box;
+
+        public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register(
+            nameof(ItemsSource), typeof(IEnumerable), typeof(ComboBox),
+            new PropertyMetadata(null, (d, e) => ((ComboBox)d).box.ItemsSource = (IEnumerable)e.NewValue));
+
+        public ComboBox() : this(new System.Windows.Controls.ComboBox { IsEditable = true })
+        {
+        }
+
+        private ComboBox(System.Windows.Controls.ComboBox box) : base(box, System.Windows.Controls.ComboBox.TextProperty)
+        {
+            this.box = box;
+        }
+
+        public IEnumerable ItemsSource
+        {
+            get => (IEnumerable)GetValue(ItemsSourceProperty);
+            set => SetValue(ItemsSourceProperty, value);
+        }
+
+        /// <summary>Whether text can be typed besides picking an item; on by default, as the fields hold variable names.</summary>
+        public bool IsEditable
+        {
+            get => box.IsEditable;
+            set => box.IsEditable = value;
+        }
+    }
+}

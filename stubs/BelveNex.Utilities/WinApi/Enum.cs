@@ -1,0 +1,26 @@
+// Stand-in for the designer maker's Win32 helpers: the constants of user32 they take.
+namespace BelveNex.Utilities.WinApi.Enum
+{
+    public enum GWL
+    {
+        GWL_STYLE = -16
+    }
+
+    public enum WindowsWindowStyles : uint
+    {
+        WS_MAXIMIZEBOX = 0x00010000,
+        WS_MINIMIZEBOX = 0x00020000
+    }
+
+    public enum SW
+    {
+        SW_HIDE = 0,
+        SW_SHOW = 5
+    }
+
+    public enum GA
+    {
+        PARENT = 1,
+        ROOT = 2
+    }
+}
