@@ -35,7 +35,30 @@ namespace BelveNex.Accessibility.UI.Dialogs
 
         public IWindow SelectedWindow
         {
-            set => Items = new WindowNode(value.Handle).Descendants().ToList();
+            set => Items = WindowNode.Create(value.Handle).Descendants().ToList();
+        }
+
+        public INode SelectedNode => Picked as INode;
+    }
+
+    /// <summary>Shows a node that had to be opened, and lists the nodes inside it to pick from.</summary>
+    public class ShowableBrowser : PickerWindow
+    {
+        public ShowableBrowser()
+        {
+            Title = "Browse shown objects";
+        }
+
+        public IShowable SelectedShowable { get; set; }
+
+        /// <summary>Whether the shown node itself is listed beside the nodes inside it.</summary>
+        public bool IncludeShowable { get; set; }
+
+        protected override void OnContentRendered(System.EventArgs e)
+        {
+            base.OnContentRendered(e);
+            var nodes = WindowNode.Create((SelectedShowable as IWindow)?.Handle ?? SelectedShowable.Window.Handle).Descendants();
+            Items = (IncludeShowable ? nodes : nodes.Skip(1)).ToList();
         }
 
         public INode SelectedNode => Picked as INode;

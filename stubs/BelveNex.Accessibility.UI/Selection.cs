@@ -53,6 +53,18 @@ namespace BelveNex.Accessibility.UI
     {
         public INode Selected { get; set; }
     }
+
+    public class ShowableSelectedEventArgs : EventArgs
+    {
+        public ShowableSelectedEventArgs(IShowable selected, bool includeSelected)
+        {
+            Selected = selected;
+            IncludeSelected = includeSelected;
+        }
+
+        public IShowable Selected { get; }
+        public bool IncludeSelected { get; }
+    }
 }
 
 namespace BelveNex.Accessibility.UI.Controls
@@ -103,13 +115,20 @@ namespace BelveNex.Accessibility.UI.Controls
         public event EventHandler<ObjectSelectionChangedEventArgs> SelectionChanged;
         public event EventHandler<ObjectSelectionEndedEventArgs> SelectionEnded;
 
+        /// <summary>Raised instead of SelectionEnded, where it has listeners, when the picked node must be shown first.</summary>
+        public event EventHandler<ShowableSelectedEventArgs> ShowableSelected;
+
         protected override void OnStarted() => SelectionStarted?.Invoke(this, new ObjectSelectionStartedEventArgs());
 
         protected override void OnMoved(POINT point) => Selectable(point);
 
         protected override void OnEnded(POINT point)
         {
-            SelectionEnded?.Invoke(this, new ObjectSelectionEndedEventArgs { Selected = Selectable(point) });
+            var selected = Selectable(point);
+            if (selected is IShowable showable && ShowableSelected != null)
+                ShowableSelected(this, new ShowableSelectedEventArgs(showable, true));
+            else
+                SelectionEnded?.Invoke(this, new ObjectSelectionEndedEventArgs { Selected = selected });
         }
 
         /// <summary>The node under the point, when the listeners allow it to be picked.</summary>

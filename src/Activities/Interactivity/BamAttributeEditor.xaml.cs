@@ -2,6 +2,7 @@ using System;
 using BelveNex.Accessibility;
 using BelveNex.Accessibility.UI;
 using BelveNex.Plugins.UI;
+using RUI = BelveNex.Resources.Plugins.Dissection.R;
 using BelveNex.Plugins.Dissection.Binders;
 using BelveNex.Plugins.Dissection.Binders.Interactivity;
 using BelveNex.Plugins.Dissection.Activities.Interactivity;
@@ -42,7 +43,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.Interactivity
             // Stays false unless every check passes. Checks stop at the first failure, so only one
             // error shows at a time.
             args.IsValid = false;
-            if (!Validate(cmbResultVar, !String.IsNullOrEmpty(cmbResultVar.Text), Resources.Plugins.Dissection.R.SpecifyValidVariable)) return;
+            if (!Validate(cmbResultVar, !String.IsNullOrEmpty(cmbResultVar.Text), RUI.SpecifyValidVariable)) return;
             if (!ctlWindowEditor.Validate(this)) return;
             if (!ctlObjectEditor.Validate()) return;
             var binder = Binder as BamLoopTreeBinder;
@@ -50,15 +51,15 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.Interactivity
             // Each advanced text field is required only while its matching binder flag is set.
             if (!Validate(txtInclude,
                 (!binder.IsIncludeItemsSet || !String.IsNullOrEmpty(txtInclude.Text)),
-                Resources.Plugins.Dissection.R.SpecifyValidInclusions)) return;
+                RUI.SpecifyValidInclusions)) return;
             if (!Validate(txtExclude,
                 (!binder.IsExcludeItemsSet || !String.IsNullOrEmpty(txtExclude.Text)),
-                Resources.Plugins.Dissection.R.SpecifyValidExclusions)) return;
-            if (!Validate(txtLoopLevel, (!binder.IsItemLevelSet || !String.IsNullOrEmpty(txtLoopLevel.Text)), Resources.Plugins.Dissection.R.SpecifyValidLevel)) return;
-            if (!Validate(cmbItemLevelVar, (!binder.IsItemLevelVariableSet || !String.IsNullOrEmpty(cmbItemLevelVar.Text)), Resources.Plugins.Dissection.R.SpecifyValidVariable)) return;
+                RUI.SpecifyValidExclusions)) return;
+            if (!Validate(txtLoopLevel, (!binder.IsItemLevelSet || !String.IsNullOrEmpty(txtLoopLevel.Text)), RUI.SpecifyValidLevel)) return;
+            if (!Validate(cmbItemLevelVar, (!binder.IsItemLevelVariableSet || !String.IsNullOrEmpty(cmbItemLevelVar.Text)), RUI.SpecifyValidVariable)) return;
 
             // A dataset name is required only when PopulateDataset is on.
-            if (binder.PopulateDataset && !Validate(txtDataset, !String.IsNullOrEmpty(txtDataset.Text), Resources.Plugins.Dissection.R.SpecifyValidDataset)) return;
+            if (binder.PopulateDataset && !Validate(txtDataset, !String.IsNullOrEmpty(txtDataset.Text), RUI.SpecifyValidDataset)) return;
             
             args.IsValid = true;
         }
@@ -114,7 +115,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.Interactivity
             // Validation stops here only when both the variable and the result dataset are empty.
             // Either one alone lets validation continue, though Validate may already have flagged
             // the variable box.
-            if (!Validate(cmbVarName, !String.IsNullOrEmpty(cmbVarName.Text), Resources.Plugins.Dissection.R.SpecifyVariable) &&
+            if (!Validate(cmbVarName, !String.IsNullOrEmpty(cmbVarName.Text), RUI.SpecifyVariable) &&
                 String.IsNullOrEmpty(txtResultDataset.Text)) return;
             if (!ctlWindowEditor.Validate(this)) return;
             if (!ctlObjectEditor.Validate()) return;

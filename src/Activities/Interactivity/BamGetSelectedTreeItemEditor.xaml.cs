@@ -5,6 +5,7 @@ using BelveNex.Plugins.Dissection.Activities.Interactivity;
 using BelveNex.Plugins.Dissection.Binders;
 using BelveNex.Plugins.Dissection.Binders.Interactivity;
 using BelveNex.Plugins.UI;
+using RUI = BelveNex.Resources.Plugins.Dissection.R;
 using System.Windows;
 
 namespace BelveNex.Plugins.Dissection.UI.Activities.Interactivity
@@ -45,12 +46,12 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.Interactivity
             BamGetSelectedTreeItemBinder binder = (BamGetSelectedTreeItemBinder)Binder;
             // A missing result variable is accepted when a result dataset name is given; only both
             // empty stops validation.
-            if(!Validate(cmbResultVariable, !string.IsNullOrEmpty(cmbResultVariable.Text), Resources.Plugins.Dissection.R.SpecifyVariable))
+            if(!Validate(cmbResultVariable, !string.IsNullOrEmpty(cmbResultVariable.Text), RUI.SpecifyVariable))
                 if(string.IsNullOrEmpty(txtResultDataset.Text))
                     return;
             // The indent variable is required only when the binder sets it.
             if(binder.SetIndentVariable)
-                if(!Validate(cmbIndentVariable, !string.IsNullOrEmpty(cmbIndentVariable.Text), Resources.Plugins.Dissection.R.SpecifyVariable))
+                if(!Validate(cmbIndentVariable, !string.IsNullOrEmpty(cmbIndentVariable.Text), RUI.SpecifyVariable))
                     return;
             if(ctlWindowEditor.Validate(this))
                 if(ctlObjectEditor.Validate())

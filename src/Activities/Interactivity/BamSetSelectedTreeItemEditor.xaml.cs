@@ -5,6 +5,7 @@ using BelveNex.Plugins.Dissection.Activities.Interactivity;
 using BelveNex.Plugins.Dissection.Binders;
 using BelveNex.Plugins.Dissection.Binders.Interactivity;
 using BelveNex.Plugins.UI;
+using RUI = BelveNex.Resources.Plugins.Dissection.R;
 using System.Windows;
 
 namespace BelveNex.Plugins.Dissection.UI.Activities.Interactivity
@@ -44,15 +45,15 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.Interactivity
             args.IsValid = false;
             BamSetSelectedTreeItemBinder binder = (BamSetSelectedTreeItemBinder)Binder;
             // The item text is always required, whatever the other options.
-            if(!Validate(txtTextOfItem, !string.IsNullOrEmpty(txtTextOfItem.Text), Resources.Plugins.Dissection.R.SpecifyTextToSelect))
+            if(!Validate(txtTextOfItem, !string.IsNullOrEmpty(txtTextOfItem.Text), RUI.SpecifyTextToSelect))
                 return;
             // An indent level is required only when the binder demands one.
             if(binder.RequireIndent)
-                if(!Validate(txtIndentLevel, !string.IsNullOrEmpty(txtIndentLevel.Text), Resources.Plugins.Dissection.R.SpecifyIndentLevel))
+                if(!Validate(txtIndentLevel, !string.IsNullOrEmpty(txtIndentLevel.Text), RUI.SpecifyIndentLevel))
                     return;
             // The indent variable is required only when the binder sets it.
             if(binder.SetIndentVariable)
-                if(!Validate(cmbIndentVariable, !string.IsNullOrEmpty(cmbIndentVariable.Text), Resources.Plugins.Dissection.R.SpecifyVariable))
+                if(!Validate(cmbIndentVariable, !string.IsNullOrEmpty(cmbIndentVariable.Text), RUI.SpecifyVariable))
                     return;
             if(ctlWindowEditor.Validate(this))
                 if(ctlObjectEditor.Validate())

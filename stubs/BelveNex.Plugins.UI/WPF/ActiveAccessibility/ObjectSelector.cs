@@ -65,7 +65,7 @@ namespace BelveNex.Plugins.UI.WPF.ActiveAccessibility.Windows
 
         public IntPtr WindowHandle
         {
-            set => Items = new WindowNode(value).Descendants().Select(node => new AAObject(node.Handle)).ToList();
+            set => Items = WindowNode.Create(value).Descendants().Select(node => new AAObject(node.Handle)).ToList();
         }
 
         public AAObject SelectedObject => Picked as AAObject;
