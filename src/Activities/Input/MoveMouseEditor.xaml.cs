@@ -1,5 +1,5 @@
 using System;
-using System.Diagnostics;
+using Debug = System.Diagnostics.Debug;
 using System.Windows;
 using System.Windows.Input;
 using BelveNex.Plugins.Dissection.Binders.Input;
@@ -92,8 +92,8 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.Input
                             break;
                         case MousePositioning.WindowBased:
                             POINT point = new POINT(e.X, e.Y);
-                            IntPtr hwnd = Windows.GetTopLevelWindowFromPointW(point);
-                            if (hwnd != IntPtr.Zero && Windows.GetWindowRect(hwnd, ref rect))
+                            IntPtr hwnd = BelveNex.Utilities.WinApi.Windows.GetTopLevelWindowFromPointW(point);
+                            if (hwnd != IntPtr.Zero && BelveNex.Utilities.WinApi.Windows.GetWindowRect(hwnd, ref rect))
                             {
                                 // The offset is from the top-left of the top-level window under
                                 // the cursor. For example, cursor (500,300) over a window at left
@@ -136,8 +136,8 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.Input
         {
             args.IsValid = false;
             // Both coordinates must be non-empty, X checked first. Only emptiness is tested here.
-            if (!Validate(txtX, !String.IsNullOrEmpty(txtX.Text), Resources.Plugins.Dissection.R.SpecifyValidCoordinate)) return;
-            if (!Validate(txtY, !String.IsNullOrEmpty(txtY.Text), Resources.Plugins.Dissection.R.SpecifyValidCoordinate)) return;
+            if (!Validate(txtX, !String.IsNullOrEmpty(txtX.Text), global::BelveNex.Resources.Plugins.Dissection.R.SpecifyValidCoordinate)) return;
+            if (!Validate(txtY, !String.IsNullOrEmpty(txtY.Text), global::BelveNex.Resources.Plugins.Dissection.R.SpecifyValidCoordinate)) return;
             args.IsValid = true;
         }
 

@@ -5,8 +5,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Interop;
-using System.Windows.Media;
 using BelveNex.Plugins.UI.WPF.Controls;
+using BelveNex.Plugins.UI.WPF.Validation;
 using BelveNex.Utilities.WinApi.Enum;
 using Win32 = BelveNex.Utilities.WinApi.Windows;
 
@@ -69,10 +69,7 @@ namespace BelveNex.Plugins.UI.WPF
         public bool ValidatePlain(Control control, bool isValid, string message)
         {
             if (isValid) return true;
-            var style = new Style(control.GetType());
-            style.Setters.Add(new Setter(Control.BorderBrushProperty, Brushes.Red));
-            style.Setters.Add(new Setter(Control.BorderThicknessProperty, new Thickness(2)));
-            control.Style = style;
+            control.Style = ErrorStyle.For(control.GetType());
             control.ToolTip = new ToolTip { Content = message, PlacementTarget = control, Placement = PlacementMode.Bottom, IsOpen = true };
             control.BringIntoView();
             control.Focus();

@@ -47,6 +47,12 @@ namespace BelveNex.Plugins.UI.WPF.Controls
             remove => RemoveHandler(ButtonClickEvent, value);
         }
 
+        /// <summary>Moves the keyboard focus into the field.</summary>
+        public new bool Focus()
+        {
+            return field.Focus();
+        }
+
         /// <summary>Marks the field red with the message as its tip and focuses it; the next edit clears the mark.</summary>
         public void FailValidation(string message)
         {
@@ -68,8 +74,27 @@ namespace BelveNex.Plugins.UI.WPF.Controls
 
     public class TextBox : InputControl
     {
-        public TextBox() : base(new System.Windows.Controls.TextBox(), System.Windows.Controls.TextBox.TextProperty)
+        private readonly System.Windows.Controls.TextBox box;
+
+        public TextBox() : this(new System.Windows.Controls.TextBox())
         {
+        }
+
+        private TextBox(System.Windows.Controls.TextBox box) : base(box, System.Windows.Controls.TextBox.TextProperty)
+        {
+            this.box = box;
+        }
+
+        public bool AcceptsReturn
+        {
+            get => box.AcceptsReturn;
+            set => box.AcceptsReturn = value;
+        }
+
+        public int CaretIndex
+        {
+            get => box.CaretIndex;
+            set => box.CaretIndex = value;
         }
     }
 

@@ -1,5 +1,5 @@
-// Stand-in for the designer maker's global input hooks: a low-level mouse hook of user32 that
-// is installed while anyone listens.
+// Stand-in for the designer maker's global input hooks: low-level mouse and keyboard hooks of
+// user32, each installed while anyone listens.
 using System;
 using System.Runtime.InteropServices;
 
@@ -17,10 +17,30 @@ namespace BelveNex.Utilities.WinApi.GlobalHook
         public int Y { get; }
     }
 
+    /// <summary>Virtual-key codes; keys without a name here are passed on as their number.</summary>
+    public enum Keys
+    {
+        None = 0,
+        Insert = 0x2D
+    }
+
+    public class KeyEventArgs : EventArgs
+    {
+        public KeyEventArgs(Keys keyData)
+        {
+            KeyData = keyData;
+        }
+
+        public Keys KeyData { get; }
+    }
+
     public static class HookManager
     {
+        private const int WH_KEYBOARD_LL = 13;
         private const int WH_MOUSE_LL = 14;
         private const int WM_MOUSEMOVE = 0x0200;
+        private const int WM_KEYUP = 0x0101;
+        private const int WM_SYSKEYUP = 0x0105;
 
         private delegate IntPtr HookProc(int code, IntPtr message, IntPtr data);
 
@@ -36,37 +56,62 @@ namespace BelveNex.Utilities.WinApi.GlobalHook
         [DllImport("kernel32.dll", CharSet = CharSet.Unicode)]
         private static extern IntPtr GetModuleHandle(string name);
 
-        private static readonly HookProc mouseProc = OnMouse;
-        private static IntPtr mouseHook;
+        /// <summary>One system hook, installed while it has listeners.</summary>
+        private class Hook
+        {
+            private readonly int id;
+            private readonly HookProc proc;
+            private readonly Action<int, IntPtr> raise;
+            private IntPtr handle;
+
+            public Hook(int id, Action<int, IntPtr> raise)
+            {
+                this.id = id;
+                this.raise = raise;
+                proc = OnEvent;
+            }
+
+            public void Update(Delegate listeners)
+            {
+                if (listeners != null && handle == IntPtr.Zero)
+                    handle = SetWindowsHookEx(id, proc, GetModuleHandle(null), 0);
+                else if (listeners == null && handle != IntPtr.Zero && UnhookWindowsHookEx(handle))
+                    handle = IntPtr.Zero;
+            }
+
+            private IntPtr OnEvent(int code, IntPtr message, IntPtr data)
+            {
+                if (code >= 0) raise((int)message, data);
+                return CallNextHookEx(handle, code, message, data);
+            }
+        }
+
+        private static readonly Hook mouseHook = new Hook(WH_MOUSE_LL, (message, data) =>
+        {
+            var point = Marshal.PtrToStructure<POINT>(data);
+            if (message == WM_MOUSEMOVE) mouseMove?.Invoke(null, new MouseEventArgs(point.X, point.Y));
+        });
+
+        private static readonly Hook keyboardHook = new Hook(WH_KEYBOARD_LL, (message, data) =>
+        {
+            if (message == WM_KEYUP || message == WM_SYSKEYUP) keyUp?.Invoke(null, new KeyEventArgs((Keys)Marshal.ReadInt32(data)));
+        });
+
         private static EventHandler<MouseEventArgs> mouseMove;
+        private static EventHandler<KeyEventArgs> keyUp;
 
         /// <summary>Raised with the pointer's screen position each time it moves.</summary>
         public static event EventHandler<MouseEventArgs> MouseMove
         {
-            add { mouseMove += value; Hook(); }
-            remove { mouseMove -= value; if (mouseMove == null) Unhook(); }
+            add { mouseMove += value; mouseHook.Update(mouseMove); }
+            remove { mouseMove -= value; mouseHook.Update(mouseMove); }
         }
 
-        private static void Hook()
+        /// <summary>Raised with the key's code each time a key is let go, whichever window has the focus.</summary>
+        public static event EventHandler<KeyEventArgs> KeyUp
         {
-            if (mouseHook == IntPtr.Zero)
-                mouseHook = SetWindowsHookEx(WH_MOUSE_LL, mouseProc, GetModuleHandle(null), 0);
-        }
-
-        private static void Unhook()
-        {
-            if (mouseHook != IntPtr.Zero && UnhookWindowsHookEx(mouseHook))
-                mouseHook = IntPtr.Zero;
-        }
-
-        private static IntPtr OnMouse(int code, IntPtr message, IntPtr data)
-        {
-            if (code >= 0 && (int)message == WM_MOUSEMOVE)
-            {
-                var point = Marshal.PtrToStructure<POINT>(data);
-                mouseMove?.Invoke(null, new MouseEventArgs(point.X, point.Y));
-            }
-            return CallNextHookEx(mouseHook, code, message, data);
+            add { keyUp += value; keyboardHook.Update(keyUp); }
+            remove { keyUp -= value; keyboardHook.Update(keyUp); }
         }
     }
 }

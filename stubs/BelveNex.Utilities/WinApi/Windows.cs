@@ -71,6 +71,12 @@ namespace BelveNex.Utilities.WinApi
         [DllImport("user32.dll", EntryPoint = "GetClassNameW", CharSet = CharSet.Unicode)]
         private static extern int GetClassName(IntPtr hWnd, StringBuilder text, int max);
 
+        /// <summary>The top-level window under a screen point.</summary>
+        public static IntPtr GetTopLevelWindowFromPointW(POINT point)
+        {
+            return GetAncestor(WindowFromPoint(point), GA.ROOT);
+        }
+
         public static string GetWindowTextW(IntPtr hWnd)
         {
             var text = new StringBuilder(1024);
