@@ -618,7 +618,7 @@ namespace BelveNex.Plugins.Dissection.UI.Controls
 		    // gives "3".
 		    var elements = UpdateMatchInformation();
             // UpdateMatchInformation returns null when the adapter is missing or invalid.
-            if(elements.Length > 0)
+            if(elements?.Length > 0)
             {
                 var idx = Array.FindIndex(elements, (x => x.Equals(control.Element)));
                 cbOccur.IsChecked = idx >= 0 && elements.Length != 1;

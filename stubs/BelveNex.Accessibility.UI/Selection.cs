@@ -31,6 +31,17 @@ namespace BelveNex.Accessibility.UI
     {
     }
 
+    public class WindowSelectionChangedEventArgs : EventArgs
+    {
+        public WindowSelectionChangedEventArgs(WindowInfo window) { Window = window; }
+
+        /// <summary>The window under the pointer.</summary>
+        public WindowInfo Window { get; }
+
+        /// <summary>Whether the window may be picked; listeners turn it off.</summary>
+        public bool AllowSelection { get; set; } = true;
+    }
+
     public class WindowSelectionEndedEventArgs : EventArgs
     {
         public WindowSelectionEndedEventArgs(WindowInfo window) { Window = window; }
@@ -92,18 +103,26 @@ namespace BelveNex.Accessibility.UI.Controls
     public class WindowSelector : PointerSelector
     {
         public event EventHandler<WindowSelectionStartedEventArgs> SelectionStarted;
+        public event EventHandler<WindowSelectionChangedEventArgs> SelectionChanged;
         public event EventHandler<WindowSelectionEndedEventArgs> SelectionEnded;
 
         protected override void OnStarted() => SelectionStarted?.Invoke(this, new WindowSelectionStartedEventArgs());
 
-        protected override void OnMoved(POINT point)
-        {
-        }
+        protected override void OnMoved(POINT point) => Selectable(point);
 
         protected override void OnEnded(POINT point)
         {
+            SelectionEnded?.Invoke(this, new WindowSelectionEndedEventArgs(Selectable(point)));
+        }
+
+        /// <summary>The top-level window under the point, when the listeners allow it to be picked.</summary>
+        private WindowInfo Selectable(POINT point)
+        {
             var hwnd = Win32.GetAncestor(Win32.WindowFromPoint(point), GA.ROOT);
-            SelectionEnded?.Invoke(this, new WindowSelectionEndedEventArgs(hwnd == IntPtr.Zero ? null : new WindowInfo(hwnd)));
+            if (hwnd == IntPtr.Zero) return null;
+            var args = new WindowSelectionChangedEventArgs(new WindowInfo(hwnd));
+            SelectionChanged?.Invoke(this, args);
+            return args.AllowSelection ? args.Window : null;
         }
     }
 

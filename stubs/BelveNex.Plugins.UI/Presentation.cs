@@ -14,6 +14,19 @@ namespace BelveNex.Plugins.UI
     /// <summary>Base of a plug-in's presentation; the host creates it when it loads the plug-in.</summary>
     public class AmPresentation
     {
+        /// <summary>The designer's main window, which the host sets.</summary>
+        public IntPtr MainWindowHandle { get; set; }
+    }
+
+    /// <summary>The action a pane's step belongs to, as the host hands it to the pane.</summary>
+    public class ActionContext
+    {
+        public ActionContext(AmPresentation presentation)
+        {
+            Presentation = presentation;
+        }
+
+        public AmPresentation Presentation { get; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

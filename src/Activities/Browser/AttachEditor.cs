@@ -218,12 +218,12 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.Browser
             DependencyObject parent = this.Parent;
             while (parent != null)
             {
-                if (parent is Window)
+                if (parent is System.Windows.Window)
                     break;
                 parent = System.Windows.LogicalTreeHelper.GetParent(parent);
             };
 
-            Window parentWindow = parent as Window;
+            System.Windows.Window parentWindow = parent as System.Windows.Window;
             if (parentWindow != null)
             {
                 // Handle stays IntPtr.Zero until the window's native handle has been created.

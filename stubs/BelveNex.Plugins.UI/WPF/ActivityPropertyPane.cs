@@ -53,6 +53,9 @@ namespace BelveNex.Plugins.UI.WPF
             EditorDestroying?.Invoke(this, new EditorDestroyingEventArgs());
         }
 
+        /// <summary>The action of the pane's step, which the host sets before it raises the events.</summary>
+        public ActionContext Action { get; set; }
+
         /// <summary>The window that holds the pane.</summary>
         public Window ActionWindow => Window.GetWindow(this);
 

@@ -85,6 +85,12 @@ namespace BelveNex.Plugins.UI.WPF.Controls
             this.box = box;
         }
 
+        public bool IsReadOnly
+        {
+            get => box.IsReadOnly;
+            set => box.IsReadOnly = value;
+        }
+
         public bool AcceptsReturn
         {
             get => box.AcceptsReturn;

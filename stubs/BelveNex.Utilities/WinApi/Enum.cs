@@ -15,7 +15,9 @@ namespace BelveNex.Utilities.WinApi.Enum
     public enum SW
     {
         SW_HIDE = 0,
-        SW_SHOW = 5
+        SW_SHOW = 5,
+        SW_MINIMIZE = 6,
+        SW_RESTORE = 9
     }
 
     public enum GA

@@ -39,6 +39,7 @@ namespace BelveNex.Utilities.WinApi.GlobalHook
         private const int WH_KEYBOARD_LL = 13;
         private const int WH_MOUSE_LL = 14;
         private const int WM_MOUSEMOVE = 0x0200;
+        private const int WM_LBUTTONUP = 0x0202;
         private const int WM_KEYUP = 0x0101;
         private const int WM_SYSKEYUP = 0x0105;
 
@@ -90,6 +91,7 @@ namespace BelveNex.Utilities.WinApi.GlobalHook
         {
             var point = Marshal.PtrToStructure<POINT>(data);
             if (message == WM_MOUSEMOVE) mouseMove?.Invoke(null, new MouseEventArgs(point.X, point.Y));
+            if (message == WM_LBUTTONUP) mouseUp?.Invoke(null, new MouseEventArgs(point.X, point.Y));
         });
 
         private static readonly Hook keyboardHook = new Hook(WH_KEYBOARD_LL, (message, data) =>
@@ -98,13 +100,21 @@ namespace BelveNex.Utilities.WinApi.GlobalHook
         });
 
         private static EventHandler<MouseEventArgs> mouseMove;
+        private static EventHandler<MouseEventArgs> mouseUp;
         private static EventHandler<KeyEventArgs> keyUp;
 
         /// <summary>Raised with the pointer's screen position each time it moves.</summary>
         public static event EventHandler<MouseEventArgs> MouseMove
         {
-            add { mouseMove += value; mouseHook.Update(mouseMove); }
-            remove { mouseMove -= value; mouseHook.Update(mouseMove); }
+            add { mouseMove += value; mouseHook.Update(Delegate.Combine(mouseMove, mouseUp)); }
+            remove { mouseMove -= value; mouseHook.Update(Delegate.Combine(mouseMove, mouseUp)); }
+        }
+
+        /// <summary>Raised with the pointer's screen position when the left button is let go.</summary>
+        public static event EventHandler<MouseEventArgs> MouseUp
+        {
+            add { mouseUp += value; mouseHook.Update(Delegate.Combine(mouseMove, mouseUp)); }
+            remove { mouseUp -= value; mouseHook.Update(Delegate.Combine(mouseMove, mouseUp)); }
         }
 
         /// <summary>Raised with the key's code each time a key is let go, whichever window has the focus.</summary>

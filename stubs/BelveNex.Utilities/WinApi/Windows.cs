@@ -42,6 +42,13 @@ namespace BelveNex.Utilities.WinApi
         public static extern bool ShowWindow(IntPtr hWnd, SW command);
 
         [DllImport("user32.dll")]
+        public static extern bool SetForegroundWindow(IntPtr hWnd);
+
+        /// <summary>Turns a screen point into the window's client coordinates; 0 means it failed.</summary>
+        [DllImport("user32.dll")]
+        public static extern int ScreenToClient(IntPtr hWnd, ref POINT point);
+
+        [DllImport("user32.dll")]
         public static extern bool EnumWindows(EnumWindowsProc proc, IntPtr lParam);
 
         [DllImport("user32.dll")]

@@ -1,0 +1,151 @@
+using System.Collections.ObjectModel;
+using BelveNex.Plugins.Dissection.Shelob;
+
+namespace BelveNex.Plugins.Dissection.Binders.Browser
+{
+    /// <summary>Attaching to an open browser: the session it is known by and the criteria that find its window.</summary>
+    public class AttachBinder : BinderBase
+    {
+        private BrowserType browserType;
+        private string sessionName, windowHandle, windowTitle, url;
+        private bool matchByWindowHandle, matchByWindowTitle, matchByUrl;
+
+        public BrowserType BrowserType { get => browserType; set => Set(ref browserType, value); }
+        public string SessionName { get => sessionName; set => Set(ref sessionName, value); }
+        public bool MatchByWindowHandle { get => matchByWindowHandle; set => Set(ref matchByWindowHandle, value); }
+        public string WindowHandle { get => windowHandle; set => Set(ref windowHandle, value); }
+        public bool MatchByWindowTitle { get => matchByWindowTitle; set => Set(ref matchByWindowTitle, value); }
+        public string WindowTitle { get => windowTitle; set => Set(ref windowTitle, value); }
+        public bool MatchByUrl { get => matchByUrl; set => Set(ref matchByUrl, value); }
+        public string Url { get => url; set => Set(ref url, value); }
+    }
+
+    /// <summary>A step on one element of a page: the session, and the element locator's criteria, each used when ticked.</summary>
+    public class BrowserBinder : BinderBase
+    {
+        private string sessionName, url, path, elementId, elementName, elementType, elementContents, occurrence;
+        private bool findById, findByName, findByType, findByAttributes, findByContents, findByOccurrence;
+        private BrowserType browserType;
+
+        public string SessionName { get => sessionName; set => Set(ref sessionName, value); }
+        public BrowserType BrowserType { get => browserType; set => Set(ref browserType, value); }
+        public string Url { get => url; set => Set(ref url, value); }
+        public string Path { get => path; set => Set(ref path, value); }
+        public bool FindById { get => findById; set => Set(ref findById, value); }
+        public string ElementId { get => elementId; set => Set(ref elementId, value); }
+        public bool FindByName { get => findByName; set => Set(ref findByName, value); }
+        public string ElementName { get => elementName; set => Set(ref elementName, value); }
+        public bool FindByType { get => findByType; set => Set(ref findByType, value); }
+
+        /// <summary>The element's tag.</summary>
+        public string ElementType { get => elementType; set => Set(ref elementType, value); }
+        public bool FindByAttributes { get => findByAttributes; set => Set(ref findByAttributes, value); }
+        public ObservableCollection<HtmlAttribute> Attributes { get; } = new ObservableCollection<HtmlAttribute>();
+        public bool FindByContents { get => findByContents; set => Set(ref findByContents, value); }
+        public string ElementContents { get => elementContents; set => Set(ref elementContents, value); }
+        public bool FindByOccurrence { get => findByOccurrence; set => Set(ref findByOccurrence, value); }
+
+        /// <summary>Which of the matching elements, counted from 1.</summary>
+        public string Occurrence { get => occurrence; set => Set(ref occurrence, value); }
+    }
+
+    public class GetBinder : BrowserBinder
+    {
+        private bool copyInnerText, copyInnerHtml, copyTag, copyAttr, getSingle, getMulti;
+        private string attrName, getVarName, getDsName;
+
+        public bool CopyInnerText { get => copyInnerText; set => Set(ref copyInnerText, value); }
+        public bool CopyInnerHtml { get => copyInnerHtml; set => Set(ref copyInnerHtml, value); }
+        public bool CopyTag { get => copyTag; set => Set(ref copyTag, value); }
+        public bool CopyAttr { get => copyAttr; set => Set(ref copyAttr, value); }
+        public string AttrName { get => attrName; set => Set(ref attrName, value); }
+        public bool GetSingle { get => getSingle; set => Set(ref getSingle, value); }
+        public string GetVarName { get => getVarName; set => Set(ref getVarName, value); }
+        public bool GetMulti { get => getMulti; set => Set(ref getMulti, value); }
+        public string GetDsName { get => getDsName; set => Set(ref getDsName, value); }
+    }
+
+    public class SetBinder : BrowserBinder
+    {
+        private bool copyInnerText, copyInnerHtml, copyAttr, disguise, setMulti;
+        private string attrName, setVarName;
+
+        public bool CopyInnerText { get => copyInnerText; set => Set(ref copyInnerText, value); }
+        public bool CopyInnerHtml { get => copyInnerHtml; set => Set(ref copyInnerHtml, value); }
+        public bool CopyAttr { get => copyAttr; set => Set(ref copyAttr, value); }
+        public string AttrName { get => attrName; set => Set(ref attrName, value); }
+
+        /// <summary>The variable whose value is written into the element.</summary>
+        public string SetVarName { get => setVarName; set => Set(ref setVarName, value); }
+        public bool Disguise { get => disguise; set => Set(ref disguise, value); }
+        public bool SetMulti { get => setMulti; set => Set(ref setMulti, value); }
+    }
+
+    public class TriggerBinder : BrowserBinder
+    {
+        private bool doubleClick, waitPostTrigger;
+
+        public bool DoubleClick { get => doubleClick; set => Set(ref doubleClick, value); }
+        public bool WaitPostTrigger { get => waitPostTrigger; set => Set(ref waitPostTrigger, value); }
+    }
+
+    public class ExtractTableBinder : BrowserBinder
+    {
+        private string dsName;
+
+        public string DsName { get => dsName; set => Set(ref dsName, value); }
+    }
+
+    public class CloseBinder : BinderBase
+    {
+        private string sessionName;
+
+        public string SessionName { get => sessionName; set => Set(ref sessionName, value); }
+    }
+
+    /// <summary>A step that writes something of the session's page to a variable.</summary>
+    public class ExtractSourceBinder : CloseBinder
+    {
+        private string resultVariable;
+
+        public string ResultVariable { get => resultVariable; set => Set(ref resultVariable, value); }
+    }
+
+    public class GetUrlBinder : ExtractSourceBinder
+    {
+    }
+
+    public class NavigateBinder : CloseBinder
+    {
+        private string url;
+
+        public string Url { get => url; set => Set(ref url, value); }
+    }
+
+    public class StateBinder : CloseBinder
+    {
+        private bool waitAdditional;
+        private string waitTime;
+
+        public bool WaitAdditional { get => waitAdditional; set => Set(ref waitAdditional, value); }
+        public string WaitTime { get => waitTime; set => Set(ref waitTime, value); }
+    }
+
+    public class OpenBinder : CloseBinder
+    {
+        private BrowserType browserType;
+        private string url, varWinClass, dsStats, varWinHndl, varWinTitle;
+        private bool populateWinClass, populateDs, populateWinHndl, populateWinTitle;
+
+        public BrowserType BrowserType { get => browserType; set => Set(ref browserType, value); }
+        public string Url { get => url; set => Set(ref url, value); }
+        public bool PopulateWinClass { get => populateWinClass; set => Set(ref populateWinClass, value); }
+        public string VarWinClass { get => varWinClass; set => Set(ref varWinClass, value); }
+        public bool PopulateDs { get => populateDs; set => Set(ref populateDs, value); }
+        public string DsStats { get => dsStats; set => Set(ref dsStats, value); }
+        public bool PopulateWinHndl { get => populateWinHndl; set => Set(ref populateWinHndl, value); }
+        public string VarWinHndl { get => varWinHndl; set => Set(ref varWinHndl, value); }
+        public bool PopulateWinTitle { get => populateWinTitle; set => Set(ref populateWinTitle, value); }
+        public string VarWinTitle { get => varWinTitle; set => Set(ref varWinTitle, value); }
+    }
+}
