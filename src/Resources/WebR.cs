@@ -8,6 +8,7 @@ namespace BelveNex.Resources.Plugins.Web
         public const string ElementsCurrentlyMatching = "{0} element(s) currently match.";
         public const string ErrorAdapterCreateFailed = "Could not connect to the browser.";
         public const string ErrorAtLeastOneAttachCriterium = "Please tick and fill at least one criterion: window title, window handle or URL.";
+        public const string ErrorBrowserUnsupported = "This window is not a supported browser.";
         public const string ErrorInvalidAttrName = "The attribute name '{0}' is not valid.";
         public const string ErrorInvalidAttributeName = "Please specify an attribute name.";
         public const string ErrorInvalidContents = "Please specify the contents to match.";
@@ -22,10 +23,13 @@ namespace BelveNex.Resources.Plugins.Web
         public const string ErrorMissingDataSet = "Please specify a dataset name.";
         public const string ErrorMissingNameAttribute = "Please specify the element's name.";
         public const string ErrorMissingSessionName = "Please specify a session name.";
+        public const string ErrorMissingTab = "Please specify the tab to switch to.";
+        public const string ErrorMissingValue = "Please specify a value.";
         public const string ErrorMissingVariable = "Please specify a variable name.";
         public const string ErrorMissingWaitTime = "Please specify the wait time.";
         public const string ErrorMissingWinClassVar = "Please specify a variable for the window class.";
         public const string ErrorMissingWinHandleVar = "Please specify a variable for the window handle.";
         public const string ErrorMissingWinTitleVar = "Please specify a variable for the window title.";
+        public const string UserProfileMissingErrorMessage = "Please select a user profile.";
     }
 }

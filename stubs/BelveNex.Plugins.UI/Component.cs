@@ -16,6 +16,13 @@ namespace BelveNex.Plugins
 
     public static class EnumExtensions
     {
+        /// <summary>The value's label: its [Label] text, else its name.</summary>
+        public static string GetLabel(this Enum value)
+        {
+            var field = value.GetType().GetField(value.ToString());
+            return field?.GetCustomAttribute<EnumAttributes.LabelAttribute>()?.Text ?? value.ToString();
+        }
+
         /// <summary>Calls back for each field of the enum, with its value, until the callback returns false.</summary>
         public static void EnumEnums(Type enumType, Func<object, FieldInfo, bool> callback)
         {
@@ -23,5 +30,20 @@ namespace BelveNex.Plugins
                 if (!callback(field.GetValue(null), field))
                     return;
         }
+    }
+}
+
+namespace BelveNex.Plugins.EnumAttributes
+{
+    /// <summary>The text shown for an enum value.</summary>
+    [AttributeUsage(AttributeTargets.Field)]
+    public class LabelAttribute : Attribute
+    {
+        public LabelAttribute(string text)
+        {
+            Text = text;
+        }
+
+        public string Text { get; }
     }
 }

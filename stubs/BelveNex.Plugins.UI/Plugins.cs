@@ -12,6 +12,14 @@ namespace BelveNex.Plugins
         public Type DefinedBy { get; set; }
     }
 
+    /// <summary>A step that cannot be carried out; its message is shown to the user.</summary>
+    public class ActivityException : Exception
+    {
+        public ActivityException(string message) : base(message)
+        {
+        }
+    }
+
     /// <summary>The stored settings of one step, by name.</summary>
     public class ActivityParameters : Dictionary<string, object>
     {

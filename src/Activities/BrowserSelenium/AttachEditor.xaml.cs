@@ -51,14 +51,14 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
     {
       args.IsValid = false;
 
-      if (this.txtSessionName.IsEnabled && !Validate(this.txtSessionName, !string.IsNullOrWhiteSpace(this.txtSessionName.Text), Resources.Plugins.Web.R.ErrorMissingSessionName))
+      if (this.txtSessionName.IsEnabled && !Validate(this.txtSessionName, !string.IsNullOrWhiteSpace(this.txtSessionName.Text), R.ErrorMissingSessionName))
         return;
 
-      if (!Validate(this.txtMatchWinHndl, this.cbMatchWinHndl.IsChecked != true || string.IsNullOrWhiteSpace(this.txtMatchWinHndl.Text) == false, Resources.Plugins.Web.R.ErrorInvalidMatchCondition))
+      if (!Validate(this.txtMatchWinHndl, this.cbMatchWinHndl.IsChecked != true || string.IsNullOrWhiteSpace(this.txtMatchWinHndl.Text) == false, R.ErrorInvalidMatchCondition))
         return;
-      if (!Validate(this.txtMatchWinTitle, this.cbMatchWinTitle.IsChecked != true || string.IsNullOrWhiteSpace(this.txtMatchWinTitle.Text) == false, Resources.Plugins.Web.R.ErrorInvalidMatchCondition))
+      if (!Validate(this.txtMatchWinTitle, this.cbMatchWinTitle.IsChecked != true || string.IsNullOrWhiteSpace(this.txtMatchWinTitle.Text) == false, R.ErrorInvalidMatchCondition))
         return;
-      if (!Validate(this.txtMatchUrl, this.cbMatchUrl.IsChecked != true || string.IsNullOrWhiteSpace(this.txtMatchUrl.Text) == false, Resources.Plugins.Web.R.ErrorInvalidMatchCondition))
+      if (!Validate(this.txtMatchUrl, this.cbMatchUrl.IsChecked != true || string.IsNullOrWhiteSpace(this.txtMatchUrl.Text) == false, R.ErrorInvalidMatchCondition))
         return;
 
       // If no criterion is both ticked and filled, the title box is ticked so the error appears on
@@ -70,7 +70,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
           if (this.cbMatchUrl.IsChecked != true || string.IsNullOrWhiteSpace(this.txtMatchUrl.Text))
           {
             cbMatchWinTitle.IsChecked = true;
-            Validate(this.txtMatchWinTitle, false, Resources.Plugins.Web.R.ErrorAtLeastOneAttachCriterium);
+            Validate(this.txtMatchWinTitle, false, R.ErrorAtLeastOneAttachCriterium);
             return;
           }
         }
@@ -132,6 +132,10 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
 
     private void wsSelector_SelectionEnded(object sender, WindowSelectionEndedEventArgs args)
     {
+      // Restores the windows that were hidden when the selection started, also when nothing usable
+      // was picked.
+      ToggleAmWindows(true);
+
       // Window is null when the selection ends without a window.
       if (args.Window == null)
         return;
@@ -140,8 +144,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
         MessageBox.Show(R.ErrorBrowserUnsupported, R.BrowserErrorDialogTitle);
         return;
       }
-      // A zero handle or a blank class creates no adapter, but the windows are still shown again
-      // below.
+      // A zero handle or a blank class creates no adapter.
       if (args.Window != null && args.Window.Hwnd != IntPtr.Zero && !string.IsNullOrWhiteSpace(args.Window.Class))
       {
         BrowserAdapter br = null;
@@ -183,8 +186,6 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
           MessageBox.Show(R.ErrorAdapterCreateFailed, R.BrowserErrorDialogTitle);
         }
       }
-      // Restores the windows that were hidden when the selection started.
-      ToggleAmWindows(true);
     }
 
     private void wsSelector_SelectionStarted(object sender, WindowSelectionStartedEventArgs args)
@@ -215,12 +216,12 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
     {
       var parentWindow = this.Parent;
 
-      while (parentWindow != null && !(parentWindow is Window))
+      while (parentWindow != null && !(parentWindow is System.Windows.Window))
       {
         parentWindow = LogicalTreeHelper.GetParent(parentWindow);
       }
 
-      var window = parentWindow as Window;
+      var window = parentWindow as System.Windows.Window;
       if (window != null)
       {
         var windowHandle = new System.Windows.Interop.WindowInteropHelper(window);

@@ -28,7 +28,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
     {
       args.IsValid = false;
 
-      if (!Validate(cmbGetSessionName, !string.IsNullOrWhiteSpace(cmbGetSessionName.Text), Resources.Plugins.Web.R.ErrorMissingSessionName))
+      if (!Validate(cmbGetSessionName, !string.IsNullOrWhiteSpace(cmbGetSessionName.Text), global::BelveNex.Resources.Plugins.Web.R.ErrorMissingSessionName))
         return;
       args.IsValid = true;
     }

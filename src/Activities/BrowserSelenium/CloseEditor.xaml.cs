@@ -28,7 +28,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
     {
       args.IsValid = false;
 
-      if (!Validate(cmbCloseSessionName, !string.IsNullOrWhiteSpace(cmbCloseSessionName.Text), Resources.Plugins.Web.R.ErrorMissingSessionName))
+      if (!Validate(cmbCloseSessionName, !string.IsNullOrWhiteSpace(cmbCloseSessionName.Text), global::BelveNex.Resources.Plugins.Web.R.ErrorMissingSessionName))
         return;
       args.IsValid = true;
     }

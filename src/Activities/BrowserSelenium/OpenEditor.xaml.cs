@@ -18,7 +18,6 @@ using BelveNex.Plugins.EnumAttributes;
 using BelveNex.Plugins.Dissection.Shelob.Adapters;
 using BelveNex.Plugins.Dissection.Shelob.Adapters.Selenium;
 using Newtonsoft.Json.Linq;
-using System.Diagnostics;
 
 namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
 {

@@ -24,13 +24,13 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
         private void BrowserProperty_ActivityValidating(object sender, ActivityValidateEventArgs args)
         {
             args.IsValid = false; // assume invalid until proven otherwise
-            if (!Validate(cmbGetSessionName, !string.IsNullOrWhiteSpace(cmbGetSessionName.Text), Resources.Plugins.Web.R.ErrorMissingSessionName)) return;
+            if (!Validate(cmbGetSessionName, !string.IsNullOrWhiteSpace(cmbGetSessionName.Text), BelveNex.Resources.Plugins.Web.R.ErrorMissingSessionName)) return;
 
             // Wait time is required only when the additional wait is checked. It is checked for
             // presence only, not for its format.
             if (cbWaitAdditional.IsChecked == true)
             {
-                if (!Validate(txtWaitTime, !string.IsNullOrWhiteSpace(txtWaitTime.Text), Resources.Plugins.Web.R.ErrorMissingWaitTime)) return;
+                if (!Validate(txtWaitTime, !string.IsNullOrWhiteSpace(txtWaitTime.Text), BelveNex.Resources.Plugins.Web.R.ErrorMissingWaitTime)) return;
             }
 
             args.IsValid = true;

@@ -37,8 +37,8 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
         private void BrowserProperty_ActivityValidating(object sender, ActivityValidateEventArgs args)
         {
             args.IsValid = false; // assume invalid until proven otherwise
-            if (!Validate(cmbGetSessionName, !string.IsNullOrWhiteSpace(cmbGetSessionName.Text), Resources.Plugins.Web.R.ErrorMissingSessionName)) return;
-            if (!Validate(txtDsName, !string.IsNullOrWhiteSpace(txtDsName.Text), Resources.Plugins.Web.R.ErrorMissingDataSet)) return;
+            if (!Validate(cmbGetSessionName, !string.IsNullOrWhiteSpace(cmbGetSessionName.Text), BelveNex.Resources.Plugins.Web.R.ErrorMissingSessionName)) return;
+            if (!Validate(txtDsName, !string.IsNullOrWhiteSpace(txtDsName.Text), BelveNex.Resources.Plugins.Web.R.ErrorMissingDataSet)) return;
              
             args.IsValid = true;
         }

@@ -1,6 +1,7 @@
 // Stand-in for the designer's plug-in framework: the base of every property pane, with the events
 // the host raises, the methods by which it raises them, and the services a pane calls.
 using System;
+using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -55,6 +56,9 @@ namespace BelveNex.Plugins.UI.WPF
 
         /// <summary>The action of the pane's step, which the host sets before it raises the events.</summary>
         public ActionContext Action { get; set; }
+
+        /// <summary>The names of the browser sessions the script's steps open, which the host fills.</summary>
+        public ObservableCollection<string> Sessions { get; } = new ObservableCollection<string>();
 
         /// <summary>The window that holds the pane.</summary>
         public Window ActionWindow => Window.GetWindow(this);

@@ -25,10 +25,12 @@ namespace BelveNex.Plugins.UI.WPF.Controls
 
         private readonly Control field;
 
+        /// <summary>The field's text property is kept equal to Text; without one, the subclass keeps them equal.</summary>
         protected InputControl(Control field, DependencyProperty fieldText)
         {
             this.field = field;
-            field.SetBinding(fieldText, new Binding(nameof(Text)) { Source = this, Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
+            if (fieldText != null)
+                field.SetBinding(fieldText, new Binding(nameof(Text)) { Source = this, Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
             var button = new Button { Content = "...", Width = 24 };
             button.Click += (sender, e) => RaiseEvent(new RoutedEventArgs(ButtonClickEvent, this));
             DockPanel.SetDock(button, Dock.Right);
@@ -116,9 +118,37 @@ namespace BelveNex.Plugins.UI.WPF.Controls
         {
         }
 
+        public static readonly RoutedEvent SelectionChangedEvent = EventManager.RegisterRoutedEvent(
+            nameof(SelectionChanged), RoutingStrategy.Bubble, typeof(RoutedPropertyChangedEventHandler<object>), typeof(ComboBox));
+
         private ComboBox(System.Windows.Controls.ComboBox box) : base(box, System.Windows.Controls.ComboBox.TextProperty)
         {
             this.box = box;
+            box.SelectionChanged += (sender, e) =>
+            {
+                e.Handled = true;
+                var old = e.RemovedItems.Count > 0 ? e.RemovedItems[0] : null;
+                RaiseEvent(new RoutedPropertyChangedEventArgs<object>(old, box.SelectedItem, SelectionChangedEvent));
+            };
+        }
+
+        /// <summary>Raised when another item is chosen, from the list or from code; NewValue is the chosen item.</summary>
+        public event RoutedPropertyChangedEventHandler<object> SelectionChanged
+        {
+            add => AddHandler(SelectionChangedEvent, value);
+            remove => RemoveHandler(SelectionChangedEvent, value);
+        }
+
+        public int SelectedIndex
+        {
+            get => box.SelectedIndex;
+            set => box.SelectedIndex = value;
+        }
+
+        public string DisplayMemberPath
+        {
+            get => box.DisplayMemberPath;
+            set => box.DisplayMemberPath = value;
         }
 
         public IEnumerable ItemsSource
@@ -132,6 +162,32 @@ namespace BelveNex.Plugins.UI.WPF.Controls
         {
             get => box.IsEditable;
             set => box.IsEditable = value;
+        }
+    }
+}
+
+namespace BelveNex.Plugins.UI.WPF.Controls
+{
+    /// <summary>A text box whose text is shown masked, for values that must not be read on screen.</summary>
+    public class MaskedTextBox : InputControl
+    {
+        private readonly PasswordBox box;
+
+        public MaskedTextBox() : this(new PasswordBox())
+        {
+        }
+
+        private MaskedTextBox(PasswordBox box) : base(box, null)
+        {
+            this.box = box;
+            box.PasswordChanged += (sender, e) => Text = box.Password;
+        }
+
+        protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
+        {
+            base.OnPropertyChanged(e);
+            if (e.Property == TextProperty && box != null && box.Password != Text)
+                box.Password = Text ?? string.Empty;
         }
     }
 }

@@ -12,12 +12,17 @@ namespace BelveNex.Utilities.WinApi.Enum
         WS_MINIMIZEBOX = 0x00020000
     }
 
+    /// <summary>ShowWindow commands, under both of the names callers use.</summary>
     public enum SW
     {
         SW_HIDE = 0,
         SW_SHOW = 5,
         SW_MINIMIZE = 6,
-        SW_RESTORE = 9
+        SW_RESTORE = 9,
+        HIDE = SW_HIDE,
+        SHOW = SW_SHOW,
+        MINIMIZE = SW_MINIMIZE,
+        RESTORE = SW_RESTORE
     }
 
     public enum GA

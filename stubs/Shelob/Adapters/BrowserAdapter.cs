@@ -12,12 +12,12 @@ namespace BelveNex.Plugins.Dissection.Shelob.Adapters
 
     public abstract class BrowserAdapter : IDisposable
     {
-        private static readonly Dictionary<BrowserType, (string Name, string WindowClass)> Browsers = new Dictionary<BrowserType, (string, string)>
+        private static readonly Dictionary<BrowserType, string> WindowClasses = new Dictionary<BrowserType, string>
         {
-            [BrowserType.InternetExplorer] = ("Internet Explorer", "IEFrame"),
-            [BrowserType.Chrome] = ("Google Chrome", "Chrome_WidgetWin_1"),
-            [BrowserType.Edge] = ("Microsoft Edge", "Chrome_WidgetWin_1"),
-            [BrowserType.Firefox] = ("Mozilla Firefox", "MozillaWindowClass")
+            [BrowserType.InternetExplorer] = "IEFrame",
+            [BrowserType.Chrome] = "Chrome_WidgetWin_1",
+            [BrowserType.Edge] = "Chrome_WidgetWin_1",
+            [BrowserType.Firefox] = "MozillaWindowClass"
         };
 
         protected BrowserAdapter(BrowserType browserType, IntPtr windowHandle)
@@ -26,7 +26,7 @@ namespace BelveNex.Plugins.Dissection.Shelob.Adapters
             WindowHandle = windowHandle;
         }
 
-        public static IEnumerable<BrowserType> SupportedBrowsers => Browsers.Keys;
+        public static IEnumerable<BrowserType> SupportedBrowsers => WindowClasses.Keys;
 
         /// <summary>The attribute names a step can read or write.</summary>
         public static IEnumerable<string> SupportedProperties { get; } = new[] { "innerText", "innerHTML", "value", "href", "src", "id", "name", "class", "title" };
@@ -39,12 +39,12 @@ namespace BelveNex.Plugins.Dissection.Shelob.Adapters
 
         public static string GetName(BrowserType type)
         {
-            return Browsers.TryGetValue(type, out var browser) ? browser.Name : type.ToString();
+            return type.GetLabel();
         }
 
         public static bool IsBrowserWindow(string windowClass)
         {
-            return Browsers.Values.Any(b => b.WindowClass == windowClass);
+            return WindowClasses.ContainsValue(windowClass);
         }
 
         public static bool CanAttach(IntPtr hwnd)
@@ -52,13 +52,19 @@ namespace BelveNex.Plugins.Dissection.Shelob.Adapters
             return IsBrowserWindow(Win32.GetWindowClassW(hwnd));
         }
 
+        /// <summary>The browser whose windows have the window's class.</summary>
+        protected static BrowserType TypeOfWindow(IntPtr hwnd)
+        {
+            var windowClass = Win32.GetWindowClassW(hwnd);
+            var type = WindowClasses.FirstOrDefault(b => b.Value == windowClass).Key;
+            if (type == BrowserType.None) throw new ArgumentException("The window is not a browser window.", nameof(hwnd));
+            return type;
+        }
+
         /// <summary>Attaches to the browser window.</summary>
         public static BrowserAdapter Create(IntPtr hwnd)
         {
-            var windowClass = Win32.GetWindowClassW(hwnd);
-            var type = Browsers.FirstOrDefault(b => b.Value.WindowClass == windowClass).Key;
-            if (type == BrowserType.None) throw new ArgumentException("The window is not a browser window.", nameof(hwnd));
-            return new PlainAdapter(type, hwnd);
+            return new PlainAdapter(TypeOfWindow(hwnd), hwnd);
         }
 
         /// <summary>An adapter for a browser of the type, not yet open.</summary>
@@ -76,25 +82,62 @@ namespace BelveNex.Plugins.Dissection.Shelob.Adapters
         public event DocumentLoadedHandler DocumentLoaded;
 
         public BrowserType BrowserType { get; }
-        public IntPtr WindowHandle { get; protected set; }
-        public string CurrentUrl { get; protected set; }
+        public IntPtr WindowHandle { get; private set; }
+        public string CurrentUrl { get; private set; }
         public bool IsValid => WindowHandle != IntPtr.Zero;
 
-        protected void OnDocumentLoaded()
+        /// <summary>Whether the adapter's browser window can be attached to.</summary>
+        public bool IsAttachable()
         {
+            return IsValid && CanAttach(WindowHandle);
+        }
+
+        /// <summary>Attaches to the window; the URL, when known, becomes the current one.</summary>
+        public void AttachTo(IntPtr hwnd, string title, string url = null)
+        {
+            WindowHandle = hwnd;
+            CurrentUrl = url;
+        }
+
+        public virtual void Open(string profile, string arguments, string[] urls)
+        {
+            throw new BelveNexException(0, "This engine stand-in cannot open a browser; attach to an open one instead.");
+        }
+
+        public void NavigateTo(string url)
+        {
+            CurrentUrl = url;
             DocumentLoaded?.Invoke(this);
         }
 
-        public abstract void Open(string profile, string arguments, string[] urls);
-        public abstract void NavigateTo(string url);
-        public abstract void BeginSelection(SelectionMode mode);
-        public abstract IHtmlElement SelectAt(int x, int y);
-        public abstract LocatedElement EndSelection();
-        public abstract bool IsDocumentFrame(IntPtr hwnd);
-        public abstract IHtmlElement[] FindElements(string path, string id, string name, string tag, IEnumerable<HtmlAttribute> attributes, string text);
+        public void BeginSelection(SelectionMode mode)
+        {
+        }
+
+        /// <summary>The element at a point of the document; the stand-in sees no page.</summary>
+        public IHtmlElement SelectAt(int x, int y)
+        {
+            return null;
+        }
+
+        public LocatedElement EndSelection()
+        {
+            return null;
+        }
+
+        public bool IsDocumentFrame(IntPtr hwnd)
+        {
+            return false;
+        }
+
+        /// <summary>The elements that meet every criterion given; the stand-in sees no page.</summary>
+        public IHtmlElement[] FindElements(string path, string id, string name, string tag, IEnumerable<HtmlAttribute> attributes, string text)
+        {
+            return Array.Empty<IHtmlElement>();
+        }
 
         /// <summary>The attribute a step reads from the element by default.</summary>
-        public virtual string GetDefaultAttribute(LocatedElement element)
+        public string GetDefaultAttribute(LocatedElement element)
         {
             return SupportedProperties.First();
         }
@@ -103,32 +146,10 @@ namespace BelveNex.Plugins.Dissection.Shelob.Adapters
         {
         }
 
-        /// <summary>The adapter of the stand-in: it sees no page.</summary>
         private class PlainAdapter : BrowserAdapter
         {
             public PlainAdapter(BrowserType type, IntPtr hwnd) : base(type, hwnd)
             {
-            }
-
-            public override void Open(string profile, string arguments, string[] urls)
-            {
-                throw new BelveNexException(0, "This engine stand-in cannot open a browser; attach to an open one instead.");
-            }
-
-            public override void NavigateTo(string url)
-            {
-                CurrentUrl = url;
-                OnDocumentLoaded();
-            }
-
-            public override void BeginSelection(SelectionMode mode) { }
-            public override IHtmlElement SelectAt(int x, int y) => null;
-            public override LocatedElement EndSelection() => null;
-            public override bool IsDocumentFrame(IntPtr hwnd) => false;
-
-            public override IHtmlElement[] FindElements(string path, string id, string name, string tag, IEnumerable<HtmlAttribute> attributes, string text)
-            {
-                return Array.Empty<IHtmlElement>();
             }
         }
     }
