@@ -122,10 +122,10 @@ namespace BelveNex.Plugins.Dissection.UI.Controls
         }
 
         public static readonly DependencyProperty SelectionModeSeleniumProperty =
-            DependencyProperty.Register("SelectionModeSelenium", typeof(SelectionMode), typeof(HtmlControlLocator),
+            DependencyProperty.Register("SelectionModeSelenium", typeof(SelectionMode), typeof(HtmlControlLocatorSelenium),
                                         new FrameworkPropertyMetadata(SelectionMode.DocumentBrowser));
         public static readonly DependencyProperty BrowserTypeSeleniumProperty =
-            DependencyProperty.Register("BrowserTypeSelenium", typeof(BrowserType), typeof(HtmlControlLocator),
+            DependencyProperty.Register("BrowserTypeSelenium", typeof(BrowserType), typeof(HtmlControlLocatorSelenium),
                                         new FrameworkPropertyMetadata(BrowserType.InternetExplorer));
 
         #endregion

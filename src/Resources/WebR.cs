@@ -8,6 +8,8 @@ namespace BelveNex.Resources.Plugins.Web
         public const string ElementsCurrentlyMatching = "{0} element(s) currently match.";
         public const string ErrorAdapterCreateFailed = "Could not connect to the browser.";
         public const string ErrorAtLeastOneAttachCriterium = "Please tick and fill at least one criterion: window title, window handle or URL.";
+        public const string ErrorBrowserAutoObjectCreateFailed = "Could not attach to the browser.";
+        public const string ErrorBrowserNotFound = "The selected browser is not installed.";
         public const string ErrorBrowserUnsupported = "This window is not a supported browser.";
         public const string ErrorInvalidAttrName = "The attribute name '{0}' is not valid.";
         public const string ErrorInvalidAttributeName = "Please specify an attribute name.";
@@ -30,6 +32,8 @@ namespace BelveNex.Resources.Plugins.Web
         public const string ErrorMissingWinClassVar = "Please specify a variable for the window class.";
         public const string ErrorMissingWinHandleVar = "Please specify a variable for the window handle.";
         public const string ErrorMissingWinTitleVar = "Please specify a variable for the window title.";
+        public const string SpecifyValidDelay = "Please specify a valid delay.";
+        public const string SpecifyValidExpression = "Please specify a valid expression.";
         public const string UserProfileMissingErrorMessage = "Please select a user profile.";
     }
 }

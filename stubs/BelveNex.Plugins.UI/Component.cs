@@ -2,11 +2,34 @@
 using System;
 using System.Diagnostics;
 using System.Reflection;
+using System.Xml;
+using System.Xml.Linq;
 
 namespace BelveNex.Plugins
 {
     public static class AmPluginComponent
     {
+        /// <summary>
+        /// Reads a step's stored definition, e.g.
+        /// &lt;activity id="attach"&gt;&lt;setting name="Url"&gt;https://example.org&lt;/setting&gt;&lt;/activity&gt;;
+        /// the setting values are read as text.
+        /// </summary>
+        public static ActivityParameters CreateParam(string definition)
+        {
+            try
+            {
+                var root = XElement.Parse(definition);
+                var parameters = new ActivityParameters { ActivityId = (string)root.Attribute("id") };
+                foreach (var setting in root.Elements("setting"))
+                    parameters[(string)setting.Attribute("name")] = setting.Value;
+                return parameters;
+            }
+            catch (XmlException e)
+            {
+                throw new Exceptions.InvalidDefinitionException(e.Message);
+            }
+        }
+
         /// <summary>Writes a message of the given level (1 = error) to the log.</summary>
         public static void WriteToWindowsLog(int level, string message)
         {
@@ -45,5 +68,16 @@ namespace BelveNex.Plugins.EnumAttributes
         }
 
         public string Text { get; }
+    }
+}
+
+namespace BelveNex.Plugins.Exceptions
+{
+    /// <summary>A stored step definition that cannot be read.</summary>
+    public class InvalidDefinitionException : BelveNexException
+    {
+        public InvalidDefinitionException(string message) : base(0, message)
+        {
+        }
     }
 }

@@ -1,7 +1,10 @@
 // Stand-in for the designer's plug-in framework: presentation attributes and bases the host finds
 // by reflection, and the icon sizing helper.
 using System;
+using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
+using BelveNex.ActionPlugin;
 
 namespace BelveNex.Plugins.UI
 {
@@ -16,17 +19,42 @@ namespace BelveNex.Plugins.UI
     {
         /// <summary>The designer's main window, which the host sets.</summary>
         public IntPtr MainWindowHandle { get; set; }
+
+        /// <summary>What the plug-in asks of the designer.</summary>
+        public ActionCallback Callback { get; } = new ActionCallback();
     }
 
-    /// <summary>The action a pane's step belongs to, as the host hands it to the pane.</summary>
+    /// <summary>The designer's answers about the script being edited.</summary>
+    public class ActionCallback
+    {
+        private readonly Dictionary<(object Tag, string Session), List<string>> definitions = new Dictionary<(object, string), List<string>>();
+
+        /// <summary>The host records the definition of each step that opens or attaches to a session.</summary>
+        public void AddSessionDefinition(object tag, string sessionName, string definition)
+        {
+            if (!definitions.TryGetValue((tag, sessionName), out var list))
+                definitions[(tag, sessionName)] = list = new List<string>();
+            list.Add(definition);
+        }
+
+        /// <summary>The definitions of the steps of the action that create the session, in script order.</summary>
+        public IEnumerable<string> GetActionSessionDefinitions(object tag, string sessionName)
+        {
+            return definitions.TryGetValue((tag, sessionName), out var list) ? list : Enumerable.Empty<string>();
+        }
+    }
+
+    /// <summary>The action and step a pane edits, as the host hands them to the pane.</summary>
     public class ActionContext
     {
-        public ActionContext(AmPresentation presentation)
+        public ActionContext(AmPresentation presentation, ActivityInfo info)
         {
             Presentation = presentation;
+            Info = info;
         }
 
         public AmPresentation Presentation { get; }
+        public ActivityInfo Info { get; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -59,5 +87,38 @@ namespace BelveNex.Plugins.UI
         public static Icon GetSize32(Icon icon) { return new Icon(icon, 32, 32); }
         public static Icon GetSize48(Icon icon) { return new Icon(icon, 48, 48); }
         public static Icon GetSize64(Icon icon) { return new Icon(icon, 64, 64); }
+    }
+}
+
+namespace BelveNex.ActionPlugin
+{
+    /// <summary>The step being edited: its activity and the tag of its action.</summary>
+    public class ActivityInfo
+    {
+        private readonly Type activity;
+
+        public ActivityInfo(Type activity, object tag)
+        {
+            this.activity = activity;
+            Tag = tag;
+        }
+
+        public object Tag { get; }
+
+        public ActivityMetadata GetMetadata()
+        {
+            return new ActivityMetadata(activity.Name);
+        }
+    }
+
+    public class ActivityMetadata
+    {
+        public ActivityMetadata(string helpId)
+        {
+            HelpId = helpId;
+        }
+
+        /// <summary>The help topic of the activity.</summary>
+        public string HelpId { get; }
     }
 }

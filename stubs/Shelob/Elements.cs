@@ -28,17 +28,33 @@ namespace BelveNex.Plugins.Dissection.Shelob
         string GetAttribute(string name);
     }
 
-    /// <summary>A picked element and the path that leads to it.</summary>
+    /// <summary>A picked element, the path that leads to it, and how many elements the path matches.</summary>
     public class LocatedElement
     {
-        public LocatedElement(string path, IHtmlElement element)
+        public LocatedElement(string path, IHtmlElement element, int matches = 1, int matchNo = 1)
         {
             Path = path;
             Element = element;
+            Matches = matches;
+            MathcNo = matchNo;
         }
 
         public string Path { get; }
         public IHtmlElement Element { get; }
+        public string Tag => Element?.Tag;
+        public string Id => Element?.Id;
+        public string TextContent => Element?.TextContent;
+
+        /// <summary>The number of elements the path matches.</summary>
+        public int Matches { get; }
+
+        /// <summary>Which of the matching elements this is, counted from 1.</summary>
+        public int MathcNo { get; }
+
+        public string GetAttribute(string name)
+        {
+            return Element?.GetAttribute(name);
+        }
     }
 
     /// <summary>An attribute an element is found by.</summary>
@@ -50,6 +66,9 @@ namespace BelveNex.Plugins.Dissection.Shelob
 
         /// <summary>The attributes copied from a picked element as search criteria.</summary>
         public static IEnumerable<string> LegacyCommonAttributes { get; } = new[] { "class", "type", "value", "href", "src", "title", "alt" };
+
+        /// <summary>The attributes copied from an element picked through WebDriver.</summary>
+        public static IEnumerable<string> SeleniumCommonAttributes { get; } = new[] { "class", "type", "value", "href", "src", "title", "alt", "role", "aria-label", "placeholder" };
 
         public string Name
         {

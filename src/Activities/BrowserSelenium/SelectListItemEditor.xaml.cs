@@ -7,7 +7,6 @@ using BelveNex.Plugins.Dissection.Binders.BrowserSelenium;
 using BelveNex.Plugins.Dissection.Shelob.Adapters;
 using BelveNex.Plugins.UI;
 using BelveNex.Plugins.UI.WPF.Controls;
-using BelveNex.Resources.Plugins.Dissection;
 using BelveNex.Resources.Plugins.Web;
 using CheckBox = System.Windows.Controls.CheckBox;
 using TextBox = BelveNex.Plugins.UI.WPF.Controls.TextBox;

@@ -96,11 +96,11 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
             // Checks run in order and stop at the first failure. The attribute name is required
             // only in attribute mode.
             args.IsValid = false; // assume invalid until proven otherwise
-            if (!Validate(cmbGetSessionName, !string.IsNullOrWhiteSpace(cmbGetSessionName.Text), Resources.Plugins.Web.R.ErrorMissingSessionName)) return;
+            if (!Validate(cmbGetSessionName, !string.IsNullOrWhiteSpace(cmbGetSessionName.Text), BelveNex.Resources.Plugins.Web.R.ErrorMissingSessionName)) return;
             if (!efFinder.Validate(this)) return;
             if (rbCopyAttr.IsChecked == true)
             {
-                if (!Validate(cmbAttrName, !string.IsNullOrWhiteSpace(cmbAttrName.Text), Resources.Plugins.Web.R.ErrorInvalidAttributeName)) return;
+                if (!Validate(cmbAttrName, !string.IsNullOrWhiteSpace(cmbAttrName.Text), BelveNex.Resources.Plugins.Web.R.ErrorInvalidAttributeName)) return;
             } 
             args.IsValid = true;
         }

@@ -66,7 +66,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
         private void BrowserProperty_ActivityValidating(object sender, ActivityValidateEventArgs args)
         {
             args.IsValid = false; // assume invalid until proven otherwise
-            if (!Validate(cmbGetSessionName, !string.IsNullOrWhiteSpace(cmbGetSessionName.Text), Resources.Plugins.Web.R.ErrorMissingSessionName)) return;
+            if (!Validate(cmbGetSessionName, !string.IsNullOrWhiteSpace(cmbGetSessionName.Text), BelveNex.Resources.Plugins.Web.R.ErrorMissingSessionName)) return;
 
             if (!efFinder.Validate(this)) return;
 

@@ -26,3 +26,32 @@ namespace BelveNex.Plugins.Dissection.Activities.BrowserSelenium
         Url
     }
 }
+
+namespace BelveNex.Plugins.Dissection.Activities.BrowserSelenium
+{
+    public class CheckActivity { }
+    public class ExtractTableActivity { }
+    public class GetActivity { }
+    public class SelectListItemActivity { }
+    public class SelectMenuItemActivity { }
+    public class SetActivity { }
+    public class TriggerActivity { }
+
+    /// <summary>What a check step does to the box: check or uncheck it, or check or uncheck it when an expression holds.</summary>
+    public enum CheckAction
+    {
+        Check,
+        Uncheck,
+        CheckIf,
+        UncheckIf
+    }
+
+    /// <summary>How the item is selected in the list: alone, added to or removed from the selection, or every item cleared.</summary>
+    public enum ListItemSelectionMode
+    {
+        Select,
+        Add,
+        Remove,
+        ClearAll
+    }
+}

@@ -20,6 +20,12 @@ namespace BelveNex.Plugins.UI.WPF
 
     public class ActivityPropertyPane : UserControl
     {
+        public ActivityPropertyPane()
+        {
+            // The look of a failed field, which the pane's controls find by name.
+            Resources["HasError"] = ErrorStyle.For(typeof(Control));
+        }
+
         public event EditorInitializedEventHandler EditorInitialized;
         public event ActivityChangedEventHandler ActivityChanged;
         public event ActivityValidateEventHandler ActivityValidating;

@@ -145,6 +145,18 @@ namespace BelveNex.Plugins.UI.WPF.Controls
             set => box.SelectedIndex = value;
         }
 
+        /// <summary>Replaces the selected part of the typed text (all of it when none is selected).</summary>
+        public string SelectedText
+        {
+            set
+            {
+                if (box.Template?.FindName("PART_EditableTextBox", box) is System.Windows.Controls.TextBox text && text.SelectionLength > 0)
+                    text.SelectedText = value;
+                else
+                    Text = value;
+            }
+        }
+
         public string DisplayMemberPath
         {
             get => box.DisplayMemberPath;

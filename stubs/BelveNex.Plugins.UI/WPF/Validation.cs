@@ -1,4 +1,5 @@
-// Stand-in for the designer's plug-in framework: the look of a field that failed validation.
+// Stand-in for the designer's plug-in framework: the look of a field that failed validation, and
+// the namespace of the pane commands.
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -16,5 +17,13 @@ namespace BelveNex.Plugins.UI.WPF.Validation
             style.Setters.Add(new Setter(Control.BorderThicknessProperty, new Thickness(2)));
             return style;
         }
+    }
+}
+
+namespace BelveNex.Plugins.UI.WPF.Commands
+{
+    /// <summary>The designer's pane commands; the panes of this plug-in define their own bindings.</summary>
+    public static class PaneCommands
+    {
     }
 }

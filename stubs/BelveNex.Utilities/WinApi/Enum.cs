@@ -25,6 +25,14 @@ namespace BelveNex.Utilities.WinApi.Enum
         RESTORE = SW_RESTORE
     }
 
+    [System.Flags]
+    public enum SWP : uint
+    {
+        SWP_NOSIZE = 0x0001,
+        SWP_NOMOVE = 0x0002,
+        SWP_NOACTIVATE = 0x0010
+    }
+
     public enum GA
     {
         PARENT = 1,

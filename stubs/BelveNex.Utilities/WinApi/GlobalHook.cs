@@ -39,13 +39,14 @@ namespace BelveNex.Utilities.WinApi.GlobalHook
         private const int WH_KEYBOARD_LL = 13;
         private const int WH_MOUSE_LL = 14;
         private const int WM_MOUSEMOVE = 0x0200;
+        private const int WM_LBUTTONDOWN = 0x0201;
         private const int WM_LBUTTONUP = 0x0202;
         private const int WM_KEYUP = 0x0101;
         private const int WM_SYSKEYUP = 0x0105;
 
         private delegate IntPtr HookProc(int code, IntPtr message, IntPtr data);
 
-        [DllImport("user32.dll")]
+        [DllImport("user32.dll", SetLastError = true)]
         private static extern IntPtr SetWindowsHookEx(int id, HookProc proc, IntPtr module, uint threadId);
 
         [DllImport("user32.dll")]
@@ -75,7 +76,10 @@ namespace BelveNex.Utilities.WinApi.GlobalHook
             public void Update(Delegate listeners)
             {
                 if (listeners != null && handle == IntPtr.Zero)
+                {
                     handle = SetWindowsHookEx(id, proc, GetModuleHandle(null), 0);
+                    if (handle == IntPtr.Zero) throw new Exception.WinApiException(Marshal.GetLastWin32Error(), "The input hook could not be installed.");
+                }
                 else if (listeners == null && handle != IntPtr.Zero && UnhookWindowsHookEx(handle))
                     handle = IntPtr.Zero;
             }
@@ -91,6 +95,7 @@ namespace BelveNex.Utilities.WinApi.GlobalHook
         {
             var point = Marshal.PtrToStructure<POINT>(data);
             if (message == WM_MOUSEMOVE) mouseMove?.Invoke(null, new MouseEventArgs(point.X, point.Y));
+            if (message == WM_LBUTTONDOWN) mouseDown?.Invoke(null, new MouseEventArgs(point.X, point.Y));
             if (message == WM_LBUTTONUP) mouseUp?.Invoke(null, new MouseEventArgs(point.X, point.Y));
         });
 
@@ -101,20 +106,30 @@ namespace BelveNex.Utilities.WinApi.GlobalHook
 
         private static EventHandler<MouseEventArgs> mouseMove;
         private static EventHandler<MouseEventArgs> mouseUp;
+        private static EventHandler<MouseEventArgs> mouseDown;
+
+        private static Delegate MouseListeners => Delegate.Combine(mouseMove, mouseUp, mouseDown);
         private static EventHandler<KeyEventArgs> keyUp;
 
         /// <summary>Raised with the pointer's screen position each time it moves.</summary>
         public static event EventHandler<MouseEventArgs> MouseMove
         {
-            add { mouseMove += value; mouseHook.Update(Delegate.Combine(mouseMove, mouseUp)); }
-            remove { mouseMove -= value; mouseHook.Update(Delegate.Combine(mouseMove, mouseUp)); }
+            add { mouseMove += value; mouseHook.Update(MouseListeners); }
+            remove { mouseMove -= value; mouseHook.Update(MouseListeners); }
+        }
+
+        /// <summary>Raised with the pointer's screen position when the left button is pressed.</summary>
+        public static event EventHandler<MouseEventArgs> MouseDown
+        {
+            add { mouseDown += value; mouseHook.Update(MouseListeners); }
+            remove { mouseDown -= value; mouseHook.Update(MouseListeners); }
         }
 
         /// <summary>Raised with the pointer's screen position when the left button is let go.</summary>
         public static event EventHandler<MouseEventArgs> MouseUp
         {
-            add { mouseUp += value; mouseHook.Update(Delegate.Combine(mouseMove, mouseUp)); }
-            remove { mouseUp -= value; mouseHook.Update(Delegate.Combine(mouseMove, mouseUp)); }
+            add { mouseUp += value; mouseHook.Update(MouseListeners); }
+            remove { mouseUp -= value; mouseHook.Update(MouseListeners); }
         }
 
         /// <summary>Raised with the key's code each time a key is let go, whichever window has the focus.</summary>

@@ -44,6 +44,15 @@ namespace BelveNex.Utilities.WinApi
         [DllImport("user32.dll")]
         public static extern bool SetForegroundWindow(IntPtr hWnd);
 
+        [DllImport("user32.dll")]
+        public static extern bool SetWindowPos(IntPtr hWnd, IntPtr insertAfter, int x, int y, int cx, int cy, SWP flags);
+
+        [DllImport("user32.dll")]
+        public static extern uint GetWindowThreadProcessId(IntPtr hWnd, out uint processId);
+
+        [DllImport("user32.dll")]
+        public static extern bool IsWindow(IntPtr hWnd);
+
         /// <summary>Turns a screen point into the window's client coordinates; 0 means it failed.</summary>
         [DllImport("user32.dll")]
         public static extern int ScreenToClient(IntPtr hWnd, ref POINT point);

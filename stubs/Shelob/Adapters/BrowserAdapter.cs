@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Microsoft.Win32;
 using Win32 = BelveNex.Utilities.WinApi.Windows;
 
 namespace BelveNex.Plugins.Dissection.Shelob.Adapters
@@ -27,6 +28,23 @@ namespace BelveNex.Plugins.Dissection.Shelob.Adapters
         }
 
         public static IEnumerable<BrowserType> SupportedBrowsers => WindowClasses.Keys;
+
+        /// <summary>The name of each browser's process.</summary>
+        public static IDictionary<BrowserType, string> BrowserProcessNames { get; } = new Dictionary<BrowserType, string>
+        {
+            [BrowserType.InternetExplorer] = "iexplore",
+            [BrowserType.Chrome] = "chrome",
+            [BrowserType.Edge] = "msedge",
+            [BrowserType.Firefox] = "firefox"
+        };
+
+        /// <summary>Whether Windows knows where the browser's program is (its App Paths entry).</summary>
+        public static bool IsBrowserInstalled(BrowserType type)
+        {
+            if (!BrowserProcessNames.TryGetValue(type, out var process)) return false;
+            using var key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\App Paths\" + process + ".exe");
+            return key != null;
+        }
 
         /// <summary>The attribute names a step can read or write.</summary>
         public static IEnumerable<string> SupportedProperties { get; } = new[] { "innerText", "innerHTML", "value", "href", "src", "id", "name", "class", "title" };
@@ -81,6 +99,15 @@ namespace BelveNex.Plugins.Dissection.Shelob.Adapters
 
         public event DocumentLoadedHandler DocumentLoaded;
 
+        /// <summary>Raised when the adapter finds its browser window gone.</summary>
+        public event EventHandler BrowserWindowClosed;
+
+        protected void CheckWindow()
+        {
+            if (IsValid && !Win32.IsWindow(WindowHandle))
+                BrowserWindowClosed?.Invoke(this, EventArgs.Empty);
+        }
+
         public BrowserType BrowserType { get; }
         public IntPtr WindowHandle { get; private set; }
         public string CurrentUrl { get; private set; }
@@ -101,7 +128,7 @@ namespace BelveNex.Plugins.Dissection.Shelob.Adapters
 
         public virtual void Open(string profile, string arguments, string[] urls)
         {
-            throw new BelveNexException(0, "This engine stand-in cannot open a browser; attach to an open one instead.");
+            throw new Exceptions.BrowserLaunchException(BrowserType);
         }
 
         public void NavigateTo(string url)
@@ -111,6 +138,11 @@ namespace BelveNex.Plugins.Dissection.Shelob.Adapters
         }
 
         public void BeginSelection(SelectionMode mode)
+        {
+        }
+
+        /// <summary>Stops the page from acting on clicks while an element is picked; the stand-in sees no page.</summary>
+        public void InjectToFreeze()
         {
         }
 
@@ -151,6 +183,18 @@ namespace BelveNex.Plugins.Dissection.Shelob.Adapters
             public PlainAdapter(BrowserType type, IntPtr hwnd) : base(type, hwnd)
             {
             }
+        }
+    }
+}
+
+namespace BelveNex.Plugins.Dissection.Shelob.Exceptions
+{
+    /// <summary>The engine could not start the browser.</summary>
+    public class BrowserLaunchException : BelveNexException
+    {
+        public BrowserLaunchException(BrowserType type)
+            : base(0, "This engine stand-in cannot start " + type.GetLabel() + "; attach to an open browser instead.")
+        {
         }
     }
 }

@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace BelveNex.Plugins.Dissection.Shelob.Adapters.Selenium
 {
-    public class SeleniumAdapter : BrowserAdapter
+    public partial class SeleniumAdapter : BrowserAdapter
     {
         protected SeleniumAdapter(BrowserType browserType, IntPtr windowHandle) : base(browserType, windowHandle)
         {
@@ -60,6 +60,34 @@ namespace BelveNex.Plugins.Dissection.Shelob.Adapters.Selenium
                 else others.Add(entry);
             }
             return others;
+        }
+    }
+
+    public partial class SeleniumAdapter
+    {
+        public delegate void SelectionEndedHandler(object sender);
+
+        /// <summary>Raised when the user's pick in the page ends; the stand-in sees no page, so no pick ends.</summary>
+        public event SelectionEndedHandler BrowserElementSelectionEnded;
+
+        public bool IsEdgeIEMode => this is EdgeAdapterSelenium edge && edge.IeModeEnabled;
+
+        /// <summary>The tabs of the attached window; the stand-in sees the window as one tab.</summary>
+        public int TabCount => IsValid ? 1 : 0;
+
+        /// <summary>Whether the last pick has ended.</summary>
+        public bool SelectionEnded => BrowserElementSelectionEnded == null;
+
+        /// <summary>The element the page's picking script points at; the stand-in sees no page.</summary>
+        public IHtmlElement SelectCurrent()
+        {
+            CheckWindow();
+            return null;
+        }
+
+        /// <summary>Takes the picking script out of the page; the stand-in injected none.</summary>
+        public void RemoveJs()
+        {
         }
     }
 
