@@ -3,13 +3,20 @@ using BelveNex.Plugins.Dissection.Shelob;
 
 namespace BelveNex.Plugins.Dissection.Binders
 {
-    /// <summary>A step on one element of a page: the session, and the element locator's criteria, each used when ticked.</summary>
-    public class ElementBinder : BinderBase
+    /// <summary>A step on a browser session, named by the step that opened or attached to it.</summary>
+    public class SessionBinder : BinderBase
     {
-        private string sessionName, path, elementId, elementName, elementType, elementContents, occurrence;
-        private bool findById, findByName, findByType, findByAttributes, findByContents, findByOccurrence;
+        private string sessionName;
 
         public string SessionName { get => sessionName; set => Set(ref sessionName, value); }
+    }
+
+    /// <summary>A step on one element of a page: the session, and the element locator's criteria, each used when ticked.</summary>
+    public class ElementBinder : SessionBinder
+    {
+        private string path, elementId, elementName, elementType, elementContents, occurrence;
+        private bool findById, findByName, findByType, findByAttributes, findByContents, findByOccurrence;
+
         public string Path { get => path; set => Set(ref path, value); }
         public bool FindById { get => findById; set => Set(ref findById, value); }
         public string ElementId { get => elementId; set => Set(ref elementId, value); }

@@ -3,15 +3,16 @@ using BelveNex.Plugins.Dissection.Shelob;
 namespace BelveNex.Plugins.Dissection.Binders.Browser
 {
     /// <summary>Attaching to an open browser: the session it is known by and the criteria that find its window.</summary>
-    public class AttachBinder : BinderBase
+    public class AttachBinder : SessionBinder
     {
         private BrowserType browserType;
-        private string sessionName, windowHandle, windowTitle, url;
+        private string windowHandle, windowTitle, url;
         private bool matchByWindowHandle, matchByWindowTitle, matchByUrl;
 
         public BrowserType BrowserType { get => browserType; set => Set(ref browserType, value); }
-        public string SessionName { get => sessionName; set => Set(ref sessionName, value); }
         public bool MatchByWindowHandle { get => matchByWindowHandle; set => Set(ref matchByWindowHandle, value); }
+
+        /// <summary>The window's handle as decimal text.</summary>
         public string WindowHandle { get => windowHandle; set => Set(ref windowHandle, value); }
         public bool MatchByWindowTitle { get => matchByWindowTitle; set => Set(ref matchByWindowTitle, value); }
         public string WindowTitle { get => windowTitle; set => Set(ref windowTitle, value); }
@@ -76,11 +77,8 @@ namespace BelveNex.Plugins.Dissection.Binders.Browser
         public string DsName { get => dsName; set => Set(ref dsName, value); }
     }
 
-    public class CloseBinder : BinderBase
+    public class CloseBinder : SessionBinder
     {
-        private string sessionName;
-
-        public string SessionName { get => sessionName; set => Set(ref sessionName, value); }
     }
 
     /// <summary>A step that writes something of the session's page to a variable.</summary>
@@ -111,7 +109,8 @@ namespace BelveNex.Plugins.Dissection.Binders.Browser
         public string WaitTime { get => waitTime; set => Set(ref waitTime, value); }
     }
 
-    public class OpenBinder : CloseBinder
+    /// <summary>Opening a browser on a URL, as a session, with the window details written to variables.</summary>
+    public class OpenBinder : SessionBinder
     {
         private BrowserType browserType;
         private string url, varWinClass, dsStats, varWinHndl, varWinTitle;

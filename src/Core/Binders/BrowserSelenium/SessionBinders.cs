@@ -1,16 +1,7 @@
 using BelveNex.Plugins.Dissection.Activities.BrowserSelenium;
-using BelveNex.Plugins.Dissection.Shelob;
 
 namespace BelveNex.Plugins.Dissection.Binders.BrowserSelenium
 {
-    /// <summary>A step on a browser session, named by the step that opened or attached to it.</summary>
-    public class SessionBinder : BinderBase
-    {
-        private string sessionName;
-
-        public string SessionName { get => sessionName; set => Set(ref sessionName, value); }
-    }
-
     public class BackBinder : SessionBinder { }
     public class CloseBinder : SessionBinder { }
     public class CloseOtherTabsBinder : SessionBinder { }
@@ -19,24 +10,10 @@ namespace BelveNex.Plugins.Dissection.Binders.BrowserSelenium
     public class ForwardBinder : SessionBinder { }
     public class RefreshBinder : SessionBinder { }
 
-    /// <summary>A step that writes something of the session's page to a variable.</summary>
-    public class ExtractSourceBinder : SessionBinder
-    {
-        private string resultVariable;
-
-        public string ResultVariable { get => resultVariable; set => Set(ref resultVariable, value); }
-    }
-
-    public class GetUrlBinder : ExtractSourceBinder { }
-
-    public class NavigateBinder : SessionBinder
-    {
-        private string url;
-
-        public string Url { get => url; set => Set(ref url, value); }
-    }
-
-    public class NewTabBinder : NavigateBinder { }
+    public class ExtractSourceBinder : Browser.ExtractSourceBinder { }
+    public class GetUrlBinder : Browser.ExtractSourceBinder { }
+    public class NavigateBinder : Browser.NavigateBinder { }
+    public class NewTabBinder : Browser.NavigateBinder { }
 
     public class StateBinder : SessionBinder
     {
@@ -84,47 +61,25 @@ namespace BelveNex.Plugins.Dissection.Binders.BrowserSelenium
         public string ResultDataset { get => resultDataset; set => Set(ref resultDataset, value); }
     }
 
-    /// <summary>Attaching to an open browser: the session it is known by and the criteria that find its window.</summary>
-    public class AttachBinder : SessionBinder
+    /// <summary>Attaching to an open browser, which may be closed when the script ends.</summary>
+    public class AttachBinder : Browser.AttachBinder
     {
-        private BrowserType browserType;
-        private string windowHandle, windowTitle, url;
-        private bool matchByWindowHandle, matchByWindowTitle, matchByUrl, closeAfterCompletion;
+        private bool closeAfterCompletion;
 
-        public BrowserType BrowserType { get => browserType; set => Set(ref browserType, value); }
         public bool CloseAfterCompletion { get => closeAfterCompletion; set => Set(ref closeAfterCompletion, value); }
-        public bool MatchByWindowHandle { get => matchByWindowHandle; set => Set(ref matchByWindowHandle, value); }
-
-        /// <summary>The window's handle as decimal text.</summary>
-        public string WindowHandle { get => windowHandle; set => Set(ref windowHandle, value); }
-        public bool MatchByWindowTitle { get => matchByWindowTitle; set => Set(ref matchByWindowTitle, value); }
-        public string WindowTitle { get => windowTitle; set => Set(ref windowTitle, value); }
-        public bool MatchByUrl { get => matchByUrl; set => Set(ref matchByUrl, value); }
-        public string Url { get => url; set => Set(ref url, value); }
     }
 
-    /// <summary>Opening a browser on a URL, as a session, with the window details written to variables.</summary>
-    public class OpenBinder : SessionBinder
+    /// <summary>Opening a browser through WebDriver, with its mode, profile and extensions.</summary>
+    public class OpenBinder : Browser.OpenBinder
     {
-        private BrowserType browserType;
-        private string url, windowHandle, userProfile, extensions, varWinClass, varWinHndl, dsStats, varWinTitle;
-        private bool ieMode, closeAfterCompletion, useUserProfile, populateWinClass, populateWinHndl, populateDs, populateWinTitle;
+        private string windowHandle, userProfile, extensions;
+        private bool ieMode, closeAfterCompletion, useUserProfile;
 
-        public BrowserType BrowserType { get => browserType; set => Set(ref browserType, value); }
-        public string Url { get => url; set => Set(ref url, value); }
         public bool IEMode { get => ieMode; set => Set(ref ieMode, value); }
         public bool CloseAfterCompletion { get => closeAfterCompletion; set => Set(ref closeAfterCompletion, value); }
 
         /// <summary>The handle of the opened browser's window as decimal text; empty when none is known.</summary>
         public string WindowHandle { get => windowHandle; set => Set(ref windowHandle, value); }
-        public bool PopulateWinClass { get => populateWinClass; set => Set(ref populateWinClass, value); }
-        public string VarWinClass { get => varWinClass; set => Set(ref varWinClass, value); }
-        public bool PopulateWinHndl { get => populateWinHndl; set => Set(ref populateWinHndl, value); }
-        public string VarWinHndl { get => varWinHndl; set => Set(ref varWinHndl, value); }
-        public bool PopulateDs { get => populateDs; set => Set(ref populateDs, value); }
-        public string DsStats { get => dsStats; set => Set(ref dsStats, value); }
-        public bool PopulateWinTitle { get => populateWinTitle; set => Set(ref populateWinTitle, value); }
-        public string VarWinTitle { get => varWinTitle; set => Set(ref varWinTitle, value); }
         public bool UseUserProfile { get => useUserProfile; set => Set(ref useUserProfile, value); }
 
         /// <summary>The profile's folder when stored; its display name while the pane edits it.</summary>
