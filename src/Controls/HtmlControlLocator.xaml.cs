@@ -855,9 +855,10 @@ namespace BelveNex.Plugins.Dissection.UI.Controls
                 return;
             }
             // Set before changing cmbBrowser.SelectedValue so the SelectionChanged it raises skips
-            // ResetAdapter and keeps the adapter just attached to this window. The handler clears
-            // the flag on its next run.
-            mReinitializeAdapter = true;
+            // ResetAdapter and keeps the adapter just attached to this window; the handler clears
+            // the flag. When that browser is already selected no SelectionChanged comes, so the
+            // flag stays off.
+            mReinitializeAdapter = !Equals(cmbBrowser.SelectedValue, adapter.BrowserType);
             cmbBrowser.SelectedValue = adapter.BrowserType;
             spDragRegion.IsEnabled = true;
             cmbUrl.Text = adapter.CurrentUrl;
