@@ -31,14 +31,8 @@ namespace BelveNex.Plugins.Dissection.Binders
     }
 
     /// <summary>The window filters and engine the object browser searches with.</summary>
-    public interface IWindowBinder
+    public interface IWindowBinder : IMultiObjectBinder
     {
-        bool IsFilteredByWindowTitle { get; }
-        bool IsFilteredByWindowClass { get; }
-        bool IsFilteredByWindowHandle { get; }
-        string WindowTitle { get; }
-        string WindowClass { get; }
-        string WindowHandle { get; }
         AccessibilityEngine AccessibilityEngine { get; }
     }
 
