@@ -113,10 +113,11 @@ namespace BelveNex.Plugins.Dissection.Shelob.Adapters
         public string CurrentUrl { get; private set; }
         public bool IsValid => WindowHandle != IntPtr.Zero;
 
-        /// <summary>Whether the adapter's browser window can be attached to.</summary>
+        /// <summary>Whether the adapter's browser window can be attached to; without a window yet,
+        /// whether its browser type can be automated.</summary>
         public bool IsAttachable()
         {
-            return IsValid && CanAttach(WindowHandle);
+            return IsValid ? CanAttach(WindowHandle) : SupportsAutomation(BrowserType);
         }
 
         /// <summary>Attaches to the window; the URL, when known, becomes the current one.</summary>
