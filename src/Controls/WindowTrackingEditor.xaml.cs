@@ -29,12 +29,27 @@ namespace BelveNex.Plugins.Dissection.UI.Controls
                 && parent.Validate(txtHandle, !Binder.IsFilteredByWindowHandle || !string.IsNullOrEmpty(Binder.WindowHandle), R.SpecifyWindowFilterValue);
         }
 
+        /// <summary>The pane that holds the editor.</summary>
+        private ActivityPropertyPane Pane
+        {
+            get
+            {
+                DependencyObject parent = this;
+                while (parent != null && !(parent is ActivityPropertyPane))
+                    parent = LogicalTreeHelper.GetParent(parent);
+                return parent as ActivityPropertyPane;
+            }
+        }
+
         private void Field_ButtonClick(object sender, RoutedEventArgs e)
         {
-            DependencyObject parent = this;
-            while (parent != null && !(parent is ActivityPropertyPane))
-                parent = LogicalTreeHelper.GetParent(parent);
-            (parent as ActivityPropertyPane)?.LaunchExpressionBuilder(sender);
+            Pane?.LaunchExpressionBuilder(sender);
+        }
+
+        // Leaving the box removes the mark Validate set on it.
+        private void cbTitle_LostFocus(object sender, RoutedEventArgs e)
+        {
+            Pane?.ClearPlainValidation(cbTitle);
         }
     }
 }

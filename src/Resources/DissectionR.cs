@@ -24,9 +24,9 @@ namespace BelveNex.Resources.Plugins.Dissection
         public const string SpecifyTextToSelect = "Please specify the text of the item to select.";
         public const string SpecifyValidCoordinate = "Please specify a valid coordinate.";
         public const string SpecifyValidDataset = "Please specify a valid dataset name.";
-        public const string SpecifyValidExclusions = "Please specify the windows to exclude.";
+        public const string SpecifyValidExclusions = "Please specify what to exclude.";
         public const string SpecifyValidExpression = "Please specify a valid expression.";
-        public const string SpecifyValidInclusions = "Please specify the windows to include.";
+        public const string SpecifyValidInclusions = "Please specify what to include.";
         public const string SpecifyValidKey = "Please tick at least one key (Alt, AltGr, Ctrl, Shift or Win).";
         public const string SpecifyValidLevel = "Please specify a valid item level.";
         public const string SpecifyValidParameter = "Please specify the text of the item.";

@@ -109,7 +109,7 @@ namespace BelveNex.Accessibility
 
         public IEnumerable<NodeProperty> Properties => new[]
         {
-            new NodeProperty(PropertyNames.Name, Title, true),
+            new NodeProperty(PropertyNames.Name, Title, !string.IsNullOrEmpty(Title)),
             new NodeProperty(PropertyNames.Class, Class, true),
             new NodeProperty(PropertyNames.Handle, Handle.ToString(), false)
         };
@@ -131,18 +131,15 @@ namespace BelveNex.Accessibility
         private class EditNode : WindowNode, IEditableText, IReadOnlyText { public EditNode(IntPtr h) : base(h) { } }
         private class TextNode : WindowNode, IReadOnlyText { public TextNode(IntPtr h) : base(h) { } }
         private class ListNode : WindowNode, IListView, ISelectableContainer { public ListNode(IntPtr h) : base(h) { } }
-        private class ComboNode : WindowNode, IShowable, ISelectableContainer { public ComboNode(IntPtr h) : base(h) { } }
+        private class ComboNode : WindowNode, IShowable, ISelectableContainer, ISelectable { public ComboNode(IntPtr h) : base(h) { } }
         private class TreeNode : WindowNode, ITreeView, ISelectableContainer { public TreeNode(IntPtr h) : base(h) { } }
     }
 
     public static class Engine
     {
-        private static bool initialized;
-
-        /// <summary>Starts the engine once; later calls do nothing.</summary>
+        /// <summary>Starts the engine; the stand-in needs no start.</summary>
         public static void Initialize()
         {
-            initialized = true;
         }
 
         /// <summary>
@@ -151,7 +148,6 @@ namespace BelveNex.Accessibility
         /// </summary>
         public static List<IntPtr> FindWindows(string title, string cls, string handle)
         {
-            if (!initialized) throw new InvalidOperationException("The accessibility engine is not initialized.");
             var found = new List<IntPtr>();
             Win32.EnumWindows((hwnd, data) =>
             {

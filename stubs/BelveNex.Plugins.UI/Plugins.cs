@@ -15,9 +15,6 @@ namespace BelveNex.Plugins
     /// <summary>A step that cannot be carried out; its message is shown to the user.</summary>
     public class ActivityException : Exception
     {
-        public ActivityException(string message) : base(message)
-        {
-        }
     }
 
     /// <summary>The stored settings of one step, by name.</summary>
@@ -27,12 +24,11 @@ namespace BelveNex.Plugins
     }
 
     /// <summary>
-    /// A step's binder: the host loads it from the step's parameters and saves it back. The pane
-    /// is the editor that shows the step, or null.
+    /// A step's binder: the host saves it into the step's parameters. The pane is the editor that
+    /// shows the step, or null.
     /// </summary>
     public interface IActivityBinder
     {
         void Save(ActivityParameters parameters, object pane);
-        void Load(ActivityParameters parameters, object pane);
     }
 }

@@ -27,20 +27,11 @@ namespace BelveNex.Plugins.UI
     /// <summary>The designer's answers about the script being edited.</summary>
     public class ActionCallback
     {
-        private readonly Dictionary<(object Tag, string Session), List<string>> definitions = new Dictionary<(object, string), List<string>>();
-
-        /// <summary>The host records the definition of each step that opens or attaches to a session.</summary>
-        public void AddSessionDefinition(object tag, string sessionName, string definition)
-        {
-            if (!definitions.TryGetValue((tag, sessionName), out var list))
-                definitions[(tag, sessionName)] = list = new List<string>();
-            list.Add(definition);
-        }
-
-        /// <summary>The definitions of the steps of the action that create the session, in script order.</summary>
+        /// <summary>The definitions of the steps of the action that create the session, in script order;
+        /// the stand-in holds no script, so it has none.</summary>
         public IEnumerable<string> GetActionSessionDefinitions(object tag, string sessionName)
         {
-            return definitions.TryGetValue((tag, sessionName), out var list) ? list : Enumerable.Empty<string>();
+            return Enumerable.Empty<string>();
         }
     }
 

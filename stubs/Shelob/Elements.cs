@@ -31,14 +31,6 @@ namespace BelveNex.Plugins.Dissection.Shelob
     /// <summary>A picked element, the path that leads to it, and how many elements the path matches.</summary>
     public class LocatedElement
     {
-        public LocatedElement(string path, IHtmlElement element, int matches = 1, int matchNo = 1)
-        {
-            Path = path;
-            Element = element;
-            Matches = matches;
-            MathcNo = matchNo;
-        }
-
         public string Path { get; }
         public IHtmlElement Element { get; }
         public string Tag => Element?.Tag;

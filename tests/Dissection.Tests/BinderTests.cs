@@ -45,6 +45,31 @@ namespace Dissection.Tests
         }
 
         [Fact]
+        public void LoadingItsOwnSavedParametersKeepsTheBindersObjects()
+        {
+            var binder = new BamMoveBinder();
+            binder.ObjectPropertySets.Add(ObjectSet("OK"));
+            var parameters = new ActivityParameters();
+            binder.Save(parameters, null);
+            binder.Load(parameters, null);
+            Assert.Equal("Name=OK", Assert.Single(binder.ObjectPropertySets).ToString());
+        }
+
+        [Fact]
+        public void LoadReplacesTheObjectsTheBinderHeld()
+        {
+            var saved = new BamMoveBinder();
+            saved.ObjectPropertySets.Add(ObjectSet("OK"));
+            var parameters = new ActivityParameters();
+            saved.Save(parameters, null);
+
+            var binder = new BamMoveBinder();
+            binder.ObjectPropertySets.Add(ObjectSet("Cancel"));
+            binder.Load(parameters, null);
+            Assert.Equal("Name=OK", Assert.Single(binder.ObjectPropertySets).ToString());
+        }
+
+        [Fact]
         public void LoadTurnsStoredTextIntoTheSettingsType()
         {
             var parameters = new ActivityParameters { ["Placement"] = "Center", ["MustContainObjects"] = "True" };

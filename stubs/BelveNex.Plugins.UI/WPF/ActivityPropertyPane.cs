@@ -6,6 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Interop;
+using System.Windows.Media;
 using BelveNex.Plugins.UI.WPF.Controls;
 using BelveNex.Plugins.UI.WPF.Validation;
 using BelveNex.Utilities.WinApi.Enum;
@@ -73,6 +74,7 @@ namespace BelveNex.Plugins.UI.WPF
         public bool Validate(IValidatingControl control, bool isValid, string message)
         {
             if (isValid) return true;
+            OpenExpanders(control as DependencyObject);
             (control as FrameworkElement)?.BringIntoView();
             control.FailValidation(message);
             return false;
@@ -83,10 +85,18 @@ namespace BelveNex.Plugins.UI.WPF
         {
             if (isValid) return true;
             control.Style = ErrorStyle.For(control.GetType());
+            OpenExpanders(control);
             control.ToolTip = new ToolTip { Content = message, PlacementTarget = control, Placement = PlacementMode.Bottom, IsOpen = true };
             control.BringIntoView();
             control.Focus();
             return false;
+        }
+
+        /// <summary>Opens the expanders that hold the control, so a failed field can be seen.</summary>
+        private static void OpenExpanders(DependencyObject control)
+        {
+            for (var node = control; node != null; node = LogicalTreeHelper.GetParent(node) ?? (node is Visual ? VisualTreeHelper.GetParent(node) : null))
+                if (node is Expander expander) expander.IsExpanded = true;
         }
 
         public void ClearPlainValidation(Control control)

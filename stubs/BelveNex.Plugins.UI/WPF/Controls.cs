@@ -1,5 +1,6 @@
 // Stand-in for the designer's input controls: a text box and a combo box, each with an
-// expression button beside it, that show a validation failure on themselves.
+// expression button beside it when it handles the button, that show a validation failure on
+// themselves.
 using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
@@ -24,6 +25,7 @@ namespace BelveNex.Plugins.UI.WPF.Controls
             nameof(ButtonClick), RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(InputControl));
 
         private readonly Control field;
+        private readonly Button button;
 
         /// <summary>The field's text property is kept equal to Text; without one, the subclass keeps them equal.</summary>
         protected InputControl(Control field, DependencyProperty fieldText)
@@ -31,7 +33,8 @@ namespace BelveNex.Plugins.UI.WPF.Controls
             this.field = field;
             if (fieldText != null)
                 field.SetBinding(fieldText, new Binding(nameof(Text)) { Source = this, Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
-            var button = new Button { Content = "...", Width = 24 };
+            // Shown once a handler is added: a field with no handler has no expression to build.
+            button = new Button { Content = "...", Width = 24, Visibility = Visibility.Collapsed };
             button.Click += (sender, e) => RaiseEvent(new RoutedEventArgs(ButtonClickEvent, this));
             DockPanel.SetDock(button, Dock.Right);
             Content = new DockPanel { Children = { button, field } };
@@ -45,7 +48,11 @@ namespace BelveNex.Plugins.UI.WPF.Controls
 
         public event RoutedEventHandler ButtonClick
         {
-            add => AddHandler(ButtonClickEvent, value);
+            add
+            {
+                AddHandler(ButtonClickEvent, value);
+                button.Visibility = Visibility.Visible;
+            }
             remove => RemoveHandler(ButtonClickEvent, value);
         }
 

@@ -1,6 +1,6 @@
 // Stand-in for the browser-automation engine's browser adapter. It drives no browser: it knows
-// the browsers by their window classes and attaches to a window only by its handle, finds no
-// elements, and cannot open a browser. So the panes can run.
+// the browsers by their window classes and processes, attaches to a window only by its handle,
+// finds no elements, and cannot open a browser. So the panes can run.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -70,11 +70,11 @@ namespace BelveNex.Plugins.Dissection.Shelob.Adapters
             return IsBrowserWindow(Win32.GetWindowClassW(hwnd));
         }
 
-        /// <summary>The browser whose windows have the window's class.</summary>
+        /// <summary>The browser whose process owns the window, when it has a browser's window class;
+        /// Chrome and Edge share their class.</summary>
         protected static BrowserType TypeOfWindow(IntPtr hwnd)
         {
-            var windowClass = Win32.GetWindowClassW(hwnd);
-            var type = WindowClasses.FirstOrDefault(b => b.Value == windowClass).Key;
+            var type = CanAttach(hwnd) ? Cores.Selenium.BrowserSelenium.GetBrowserType(hwnd) : BrowserType.None;
             if (type == BrowserType.None) throw new ArgumentException("The window is not a browser window.", nameof(hwnd));
             return type;
         }

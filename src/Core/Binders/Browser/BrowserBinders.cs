@@ -5,7 +5,8 @@ namespace BelveNex.Plugins.Dissection.Binders.Browser
     /// <summary>Attaching to an open browser: the session it is known by and the criteria that find its window.</summary>
     public class AttachBinder : SessionBinder
     {
-        private BrowserType browserType;
+        // A new step starts on Chrome, as a new Open step does.
+        private BrowserType browserType = BrowserType.Chrome;
         private string windowHandle, windowTitle, url;
         private bool matchByWindowHandle, matchByWindowTitle, matchByUrl;
 
