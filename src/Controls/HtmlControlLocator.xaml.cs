@@ -785,9 +785,13 @@ namespace BelveNex.Plugins.Dissection.UI.Controls
 			cmbBrowser.SelectedIndex = 0;
             ResetAdapter((BrowserType) cmbBrowser.SelectedValue);
 
-            // Hook doucment loaded now so we don't get first document load
+            // ResetAdapter has already hooked document loaded, so it is unhooked first to keep one
+            // subscription.
             if (mAdapter != null)
+            {
+                mAdapter.DocumentLoaded -= mAdapter_DocumentLoaded;
 		        mAdapter.DocumentLoaded += mAdapter_DocumentLoaded;
+            }
 		}
 
         private void TextBox_ButtonClick(object sender, RoutedEventArgs e)

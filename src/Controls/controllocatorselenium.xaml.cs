@@ -618,9 +618,8 @@ namespace BelveNex.Plugins.Dissection.UI.Controls
                         cbIEMode.IsChecked = webDriverSessionSettings.Contains("ieMode");
 
                         // Attaching again to the window already in use, when it has a single tab,
-                        // keeps the current adapter. The new adapter is only disposed, and the
-                        // panel made ready, once the current selection has ended. Otherwise the
-                        // new adapter is neither disposed nor used.
+                        // keeps the current adapter and disposes the new one. The panel is made
+                        // ready only once the current selection has ended.
                         if (mCurrentAdapter != null)
                         {
                             var setAppHandles = 
@@ -633,9 +632,9 @@ namespace BelveNex.Plugins.Dissection.UI.Controls
                             {
                                 var seleniumAdapter = mCurrentAdapter as SeleniumAdapter;
 
+                                adapter.Dispose();
                                 if (seleniumAdapter is { SelectionEnded: true, TabCount: 1 })
                                 {
-                                    adapter.Dispose();
                                     SetToReady();
                                 }
 
@@ -1028,8 +1027,9 @@ namespace BelveNex.Plugins.Dissection.UI.Controls
 
         #region IDispose Logic
         /// <summary>
-        /// Releases hooks and timers only while the adapter is valid. A launched browser is closed.
-        /// An attached one is kept, and for Selenium only its injected script is removed.
+        /// Releases hooks and timers, also when the browser has been closed. A launched browser is
+        /// closed. An attached one is kept, and while it is valid, for Selenium only its injected
+        /// script is removed.
         /// </summary>
         public void Dispose()
         {
@@ -1045,7 +1045,7 @@ namespace BelveNex.Plugins.Dissection.UI.Controls
                 }
             }
 
-            if (mCurrentAdapter != null && mCurrentAdapter.IsValid)
+            if (mCurrentAdapter != null)
             {
                 mCurrentAdapter.DocumentLoaded -= mAdapter_DocumentLoaded;
                 if (mCurrentAdapter.BrowserType == BrowserType.InternetExplorer)
@@ -1064,7 +1064,7 @@ namespace BelveNex.Plugins.Dissection.UI.Controls
                     mCurrentAdapter?.Dispose();
                     mCurrentAdapter = null;
                 }
-                else if(mCurrentAdapter.BrowserType != BrowserType.InternetExplorer)
+                else if(mCurrentAdapter.IsValid && mCurrentAdapter.BrowserType != BrowserType.InternetExplorer)
                 {
                     (mCurrentAdapter as SeleniumAdapter)?.RemoveJs();
                 }
@@ -1082,7 +1082,7 @@ namespace BelveNex.Plugins.Dissection.UI.Controls
         /// <summary>
         /// A null adapter changes nothing. Edge takes the IE mode checkbox only when it is not
         /// indeterminate. The old adapter is disposed only if this panel launched it. Each call
-        /// builds new timers.
+        /// disposes the old timers and builds new ones.
         /// </summary>
         private void ResetAdapter(BrowserAdapter adapter)
         {
@@ -1101,6 +1101,8 @@ namespace BelveNex.Plugins.Dissection.UI.Controls
 
             mCurrentAdapter = adapter;
             spDragRegion.IsEnabled = false;
+            mSelectionChangingTimer?.Dispose();
+            mSelectionChangedTimer?.Dispose();
             var timeout = mCurrentAdapter.BrowserType == BrowserType.InternetExplorer ? 10 : 5;
 
             // The changing timer repeats for Selenium adapters, which poll the current element,

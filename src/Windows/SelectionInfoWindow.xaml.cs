@@ -18,8 +18,8 @@ namespace BelveNex.Plugins.Dissection.UI.Windows
 		private void SelectionWindow_Loaded(object sender, RoutedEventArgs e)
 		{
 			// move the info window to the lower right (hard coded for now)
-			Top = SystemParameters.WorkArea.Height - Height;
-			Left = SystemParameters.WorkArea.Width - Width;
+			Top = SystemParameters.WorkArea.Bottom - Height;
+			Left = SystemParameters.WorkArea.Right - Width;
 		}
 
 		public void SetSelection(IHtmlElement element)
@@ -32,7 +32,7 @@ namespace BelveNex.Plugins.Dissection.UI.Windows
 			// Moves the window to the opposite side when the pointer comes over it, so it never
 			// blocks what is being picked.
 			if (Left > SystemParameters.WorkArea.Left) Left = SystemParameters.WorkArea.Left;
-			else Left = SystemParameters.WorkArea.Width - Width;
+			else Left = SystemParameters.WorkArea.Right - Width;
 		}
 	}
 }

@@ -64,7 +64,8 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.Input
         {
             // Insert stores the displayed coordinates in the binder and marks the current screen
             // point as the new origin for relative positioning. The display then resets to (0,0).
-            if(e.KeyData == Keys.Insert)
+            // Like cursor moves, the key is ignored until ActivityChanged has assigned a binder.
+            if(e.KeyData == Keys.Insert && Binder != null)
             {
                 Binder.X = MousePosition.X.ToString();
                 Binder.Y = MousePosition.Y.ToString();

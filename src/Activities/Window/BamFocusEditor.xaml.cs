@@ -78,13 +78,13 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.Window
             if (args.Window != null)
             {
                 // A picked window always switches to the title filter. Class and handle are still
-                // stored, without doubling %.
+                // stored. Each % in the title and class is doubled.
                 Binder.IsFilteredByWindowTitle = true;
                 Binder.IsFilteredByWindowClass = false;
                 Binder.IsFilteredByWindowHandle = false;
 
-                Binder.WindowTitle = args.Window.Title;
-                Binder.WindowClass = args.Window.Class;
+                Binder.WindowTitle = args.Window.Title?.Replace("%", "%%");
+                Binder.WindowClass = args.Window.Class?.Replace("%", "%%");
                 Binder.WindowHandle = args.Window.Hwnd.ToString() ?? "";
             }
         }

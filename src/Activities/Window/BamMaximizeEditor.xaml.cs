@@ -78,8 +78,8 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.Window
                 // while their values are still filled in.
                 Binder.IsFilteredByWindowClass = false;
                 Binder.IsFilteredByWindowHandle = false;
-                Binder.WindowTitle = args.Window.Title;
-                Binder.WindowClass = args.Window.Class;
+                Binder.WindowTitle = args.Window.Title?.Replace("%", "%%");
+                Binder.WindowClass = args.Window.Class?.Replace("%", "%%");
                 Binder.WindowHandle = args.Window.Hwnd.ToString() ?? "";
             }
         }

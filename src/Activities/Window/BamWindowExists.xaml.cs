@@ -71,8 +71,8 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.Window
                 ((DissectionBinder)Binder).IsFilteredByWindowTitle = true;
                 ((DissectionBinder)Binder).IsFilteredByWindowClass = false;
                 ((DissectionBinder)Binder).IsFilteredByWindowHandle = false;
-                ((DissectionBinder)Binder).WindowTitle = args.Window.Title;
-                ((DissectionBinder)Binder).WindowClass = args.Window.Class;
+                ((DissectionBinder)Binder).WindowTitle = args.Window.Title?.Replace("%", "%%");
+                ((DissectionBinder)Binder).WindowClass = args.Window.Class?.Replace("%", "%%");
                 ((DissectionBinder)Binder).WindowHandle = args.Window.Hwnd.ToString() ?? "";
             }
         }
