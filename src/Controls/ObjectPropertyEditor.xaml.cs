@@ -51,12 +51,12 @@ namespace BelveNex.Plugins.Dissection.UI.Controls
             {
                 if (_Editor == null)
                 {
-                    var P = this.Parent;
-                    while (P != null && !(P is ActivityPropertyPane))
+                    var parent = this.Parent;
+                    while (parent != null && !(parent is ActivityPropertyPane))
                     {
-                        P = LogicalTreeHelper.GetParent(P);
+                        parent = LogicalTreeHelper.GetParent(parent);
                     }
-                    _Editor = P as ActivityPropertyPane;
+                    _Editor = parent as ActivityPropertyPane;
 
                 }
 

@@ -198,10 +198,10 @@ namespace BelveNex.Plugins.Dissection.UI.Controls
         {
             // The cell templates name their text boxes, so the row's two editors are found by
             // name. The edit is only cancelled when both are found and one of them is blank.
-            var rowElement = e.Row.FindName("gvcName") as System.Windows.Controls.TextBox;
+            var nameElement = e.Row.FindName("gvcName") as System.Windows.Controls.TextBox;
             var valElement = e.Row.FindName("gvcValue") as System.Windows.Controls.TextBox;
-            if (rowElement != null && valElement != null)
-                e.Cancel = string.IsNullOrWhiteSpace(rowElement.Text) || string.IsNullOrWhiteSpace(valElement.Text);
+            if (nameElement != null && valElement != null)
+                e.Cancel = string.IsNullOrWhiteSpace(nameElement.Text) || string.IsNullOrWhiteSpace(valElement.Text);
             ClearValidation(dgAttrs);
         }
 
@@ -445,11 +445,11 @@ namespace BelveNex.Plugins.Dissection.UI.Controls
             // polls with the changing timer. Plain Internet Explorer is driven by global mouse
             // hooks instead, and the page is frozen so clicks pick an element rather than acting
             // on the page.
-            if (Adapter is SeleniumAdapter mAdapter)
+            if (Adapter is SeleniumAdapter seleniumAdapter)
             {
-                mAdapter.BrowserElementSelectionEnded += MAdapter_BrowserElementSelectionEnded;
-                mCurrentAdapter.BrowserWindowClosed += MAdapter_BrowserWindowClosed;
-                if (mAdapter.IsEdgeIEMode)
+                seleniumAdapter.BrowserElementSelectionEnded += Adapter_BrowserElementSelectionEnded;
+                mCurrentAdapter.BrowserWindowClosed += Adapter_BrowserWindowClosed;
+                if (seleniumAdapter.IsEdgeIEMode)
                 {
                     mSelectionChangingTimer.Start();
                 }
@@ -472,12 +472,12 @@ namespace BelveNex.Plugins.Dissection.UI.Controls
             BringBrowserWindowToForeground();
         }
 
-        private void MAdapter_BrowserWindowClosed(object sender, EventArgs e)
+        private void Adapter_BrowserWindowClosed(object sender, EventArgs e)
         {
             EndSelection();
         }
 
-        private void MAdapter_BrowserElementSelectionEnded(object sender)
+        private void Adapter_BrowserElementSelectionEnded(object sender)
         {
             EndSelection();
         }
@@ -496,8 +496,8 @@ namespace BelveNex.Plugins.Dissection.UI.Controls
             {
                 if (mCurrentAdapter is SeleniumAdapter)
                     ((SeleniumAdapter) mCurrentAdapter).BrowserElementSelectionEnded -=
-                        MAdapter_BrowserElementSelectionEnded;
-                mCurrentAdapter.BrowserWindowClosed -= MAdapter_BrowserWindowClosed;
+                        Adapter_BrowserElementSelectionEnded;
+                mCurrentAdapter.BrowserWindowClosed -= Adapter_BrowserWindowClosed;
 
                 mSelectionChangingTimer.Stop();
 
@@ -1103,12 +1103,12 @@ namespace BelveNex.Plugins.Dissection.UI.Controls
             spDragRegion.IsEnabled = false;
             mSelectionChangingTimer?.Dispose();
             mSelectionChangedTimer?.Dispose();
-            var timeout = mCurrentAdapter.BrowserType == BrowserType.InternetExplorer ? 10 : 5;
+            var interval = mCurrentAdapter.BrowserType == BrowserType.InternetExplorer ? 10 : 5;
 
             // The changing timer repeats for Selenium adapters, which poll the current element,
             // but fires once for Internet Explorer, where each mouse move restarts it. Intervals
             // are milliseconds: 10 for Internet Explorer, 5 otherwise.
-            mSelectionChangingTimer = new System.Timers.Timer(timeout) { AutoReset = mCurrentAdapter.BrowserType != BrowserType.InternetExplorer };
+            mSelectionChangingTimer = new System.Timers.Timer(interval) { AutoReset = mCurrentAdapter.BrowserType != BrowserType.InternetExplorer };
             mSelectionChangingTimer.Elapsed += mSelectionChangingTimer_Elapsed;
             // Fires once, 10 ms after selection ends, so the final element is read off the timer
             // thread rather than inside the hook or adapter callback.
@@ -1121,15 +1121,15 @@ namespace BelveNex.Plugins.Dissection.UI.Controls
 
         private void UpdateButton_Click(object sender, RoutedEventArgs e)
         {
-            ActivityPropertyPane search = null;
+            ActivityPropertyPane pane = null;
             // Walks up the visual tree to the enclosing property pane. Without one, Update does
             // nothing.
-            for (DependencyObject repeater = this; repeater != null && (search = repeater as ActivityPropertyPane) == null; repeater = VisualTreeHelper.GetParent(repeater))
+            for (DependencyObject element = this; element != null && (pane = element as ActivityPropertyPane) == null; element = VisualTreeHelper.GetParent(element))
             {
             }
-            if (search != null)
+            if (pane != null)
             {
-                if (!Validate(search)) return;
+                if (!Validate(pane)) return;
                 UpdateMatchInformation();
             }
         }

@@ -105,11 +105,11 @@ namespace BelveNex.Plugins.Dissection.UI.Windows
 				return;
 			}
 
-			IWindow spec;
+			IWindow window;
 			try
 			{
 				// Only the first matching window is browsed, even when several match.
-				spec = Engine.FromWindowHandle(GetAccessibilityEngine(WindowBinder.AccessibilityEngine),handles[0]);
+				window = Engine.FromWindowHandle(GetAccessibilityEngine(WindowBinder.AccessibilityEngine),handles[0]);
 			}
 			catch (Exception ex)
 			{
@@ -119,7 +119,7 @@ namespace BelveNex.Plugins.Dissection.UI.Windows
 				AmPluginComponent.WriteToWindowsLog(1,ex.Message);
 				return;
 			}
-			var browser = new BelveNex.Accessibility.UI.Dialogs.NodeBrowser {Owner = GetWindow(this), SelectedWindow = spec};
+			var browser = new BelveNex.Accessibility.UI.Dialogs.NodeBrowser {Owner = GetWindow(this), SelectedWindow = window};
 			var result = browser.ShowDialog();
 			if (result == true)
 			{

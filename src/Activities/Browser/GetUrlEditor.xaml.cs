@@ -13,7 +13,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.Browser
         public GetUrlEditor()
         {
             InitializeComponent();
-            ActivityChanged += NavigateEditor_ActivityChanged;
+            ActivityChanged += GetUrlEditor_ActivityChanged;
             ActivityValidating += BrowserProperty_ActivityValidating;
         }
 
@@ -37,7 +37,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.Browser
         /// <summary>
         /// The only section is opened whenever the activity changes.
         /// </summary>
-        private void NavigateEditor_ActivityChanged(object sender, ActivityChangedEventArgs args)
+        private void GetUrlEditor_ActivityChanged(object sender, ActivityChangedEventArgs args)
         {
             expMain.IsExpanded = true;
         }

@@ -16,7 +16,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
     public DuplicateTabEditor()
     {
       InitializeComponent();
-      ActivityChanged += new ActivityChangedEventHandler(CloseTabEditor_ActivityChanged);
+      ActivityChanged += new ActivityChangedEventHandler(DuplicateTabEditor_ActivityChanged);
       ActivityValidating += new ActivityValidateEventHandler(BrowserProperty_ActivityValidating);
     }
 
@@ -36,7 +36,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
     /// <summary>
     /// Re-enables the expander every time an activity is loaded into the pane.
     /// </summary>
-    void CloseTabEditor_ActivityChanged(object sender, ActivityChangedEventArgs args)
+    void DuplicateTabEditor_ActivityChanged(object sender, ActivityChangedEventArgs args)
     {
       expMain.IsEnabled = true;
     }

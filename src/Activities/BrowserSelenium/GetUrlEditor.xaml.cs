@@ -20,7 +20,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
 		{
 			this.InitializeComponent();
 
-			this.ActivityChanged += this.NavigateEditor_ActivityChanged;
+			this.ActivityChanged += this.GetUrlEditor_ActivityChanged;
 			this.ActivityValidating += this.BrowserProperty_ActivityValidating;
 		}
 
@@ -51,11 +51,11 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
 		}
 
 		/// <summary>
-		/// Handles the ActivityChanged event of the NavigateEditor control.
+		/// Handles the ActivityChanged event of the GetUrlEditor control.
 		/// </summary>
 		/// <param name="sender">The source of the event.</param>
 		/// <param name="args">The <see cref="BelveNex.Plugins.UI.ActivityChangedEventArgs"/> instance containing the event data.</param>
-		private void NavigateEditor_ActivityChanged(object sender, ActivityChangedEventArgs args)
+		private void GetUrlEditor_ActivityChanged(object sender, ActivityChangedEventArgs args)
 		{
 			// The General section is opened on every activity change, so both required fields are
 			// visible.

@@ -14,9 +14,9 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
         public InjectJavaScriptEditor()
         {
             InitializeComponent();
-            ActivityChanged += ExecuteEditor_ActivityChanged;
-            ActivityChanging += ExecuteEditor_ActivityChanging;
-            ActivityValidating += ExecuteEditor_ActivityValidating;
+            ActivityChanged += InjectJavaScriptEditor_ActivityChanged;
+            ActivityChanging += InjectJavaScriptEditor_ActivityChanging;
+            ActivityValidating += InjectJavaScriptEditor_ActivityValidating;
         }
 
         public InjectJavaScriptBinder Binder
@@ -25,7 +25,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
             set => DataContext = value;
         }
 
-        private void ExecuteEditor_ActivityValidating(object sender, ActivityValidateEventArgs args)
+        private void InjectJavaScriptEditor_ActivityValidating(object sender, ActivityValidateEventArgs args)
         {
             // IsValid starts false, so any early return below leaves the activity invalid. Only
             // reaching the end marks it valid.
@@ -48,12 +48,12 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
             args.IsValid = true;
         }
 
-        private void ExecuteEditor_ActivityChanging(object sender, ActivityChangingEventArgs args)
+        private void InjectJavaScriptEditor_ActivityChanging(object sender, ActivityChangingEventArgs args)
         {
             Binder.Save(args.Parameters, this);
         }
 
-        private void ExecuteEditor_ActivityChanged(object sender, ActivityChangedEventArgs args)
+        private void InjectJavaScriptEditor_ActivityChanged(object sender, ActivityChangedEventArgs args)
         {
             // The binder must be set before the radio buttons are checked, because their Checked
             // handler writes Binder.ScriptType.

@@ -14,7 +14,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
         public NewTabEditor()
         {
             InitializeComponent();
-            ActivityChanged += CloseTabEditor_ActivityChanged;
+            ActivityChanged += NewTabEditor_ActivityChanged;
             ActivityValidating += BrowserProperty_ActivityValidating;
         }
 
@@ -34,7 +34,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
             args.IsValid = true;
         }
 
-        private void CloseTabEditor_ActivityChanged(object sender, ActivityChangedEventArgs args)
+        private void NewTabEditor_ActivityChanged(object sender, ActivityChangedEventArgs args)
         {
             expMain.IsEnabled = true;
         }

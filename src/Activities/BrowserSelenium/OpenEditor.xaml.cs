@@ -195,7 +195,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
 
                 for (var i = 0; i < profiles.Length; i++)
                 {
-                    var prefFile = profiles[i];
+                    var profileFolder = profiles[i];
                     string profileName;
                     if (type == BrowserType.Chrome || type == BrowserType.Edge)
                     {
@@ -204,7 +204,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
                         // are user profiles. Other folders under User Data are skipped.
                         if (!profileName.StartsWith("Profile") && !profileName.Equals("Default"))
                             continue;
-                        var preferences = Path.Combine(prefFile, "Preferences");
+                        var preferences = Path.Combine(profileFolder, "Preferences");
                         if (!File.Exists(preferences))
                             continue;
                         var jObject = JObject.Parse(File.ReadAllText(preferences));
@@ -214,7 +214,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
                     }
                     else
                     {
-                        var preferences = Path.Combine(prefFile, "prefs.js");
+                        var preferences = Path.Combine(profileFolder, "prefs.js");
                         if (!File.Exists(preferences))
                             continue;
                         // Firefox profile folders are named "<prefix>.<name>", and the part after
@@ -222,7 +222,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
                         // name with no dot throws. "x.a.b" gives only "a".
                         profileName = Path.GetFileName(profiles[i]).Split('.')[1];
                     }
-                    UserProfiles.Add(new KeyValuePair<string, string>(prefFile, profileName));
+                    UserProfiles.Add(new KeyValuePair<string, string>(profileFolder, profileName));
                 }
             }
         }

@@ -28,13 +28,13 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
 		{
 			this.InitializeComponent();
 
-			this.EditorInitialized += this.SetEditor_ActivityInitializing;
+			this.EditorInitialized += this.SelectListItemEditor_ActivityInitializing;
 			this.ActivityChanged += this.SelectListItemEditor_ActivityChanged;
-			this.ActivityChanging += this.SetEditor_ActivityChanging;
+			this.ActivityChanging += this.SelectListItemEditor_ActivityChanging;
 			this.ActivityValidating += this.BrowserProperty_ActivityValidating;
-			this.EditorDestroying += this.SetEditor_EditorDestroying;
+			this.EditorDestroying += this.SelectListItemEditor_EditorDestroying;
 			// Loaded is where the saved session gets selected in the combo box.
-			Loaded += SetEditor_Loaded;
+			Loaded += SelectListItemEditor_Loaded;
 		}
 
 		#endregion constructor
@@ -55,15 +55,15 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
 			}
 		}
 
-		void SetEditor_Loaded(object sender, RoutedEventArgs e)
+		void SelectListItemEditor_Loaded(object sender, RoutedEventArgs e)
 		{
 			// Select the saved session by its position in Sessions. A name that is not in the list
 			// gives index -1 and leaves the selection unchanged.
 			if (Binder != null && !string.IsNullOrEmpty(Binder.SessionName))
 			{
-				int b = this.Sessions.ToList().IndexOf(Binder.SessionName);
-				if (b >= 0)
-					this.cmbGetSessionName.SelectedIndex = b;
+				int index = this.Sessions.ToList().IndexOf(Binder.SessionName);
+				if (index >= 0)
+					this.cmbGetSessionName.SelectedIndex = index;
 			}
 		}
 
@@ -72,7 +72,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
 		/// </summary>
 		/// <param name="sender">The source of the event.</param>
 		/// <param name="args">The instance containing the event data.</param>
-		private void SetEditor_ActivityChanging(object sender, ActivityChangingEventArgs args)
+		private void SelectListItemEditor_ActivityChanging(object sender, ActivityChangingEventArgs args)
 		{
 			// Writes the editor's values into the parameters before the activity changes. It needs
 			// a binder set by the ActivityChanged handler.
@@ -84,7 +84,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
 		/// </summary>
 		/// <param name="sender">the sender</param>
 		/// <param name="args">the arguments</param>
-		private void SetEditor_EditorDestroying(object sender, EditorDestroyingEventArgs args)
+		private void SelectListItemEditor_EditorDestroying(object sender, EditorDestroyingEventArgs args)
 		{
 
             efFinder?.Dispose();
@@ -109,7 +109,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
 		/// </summary>
 		/// <param name="sender">The source of the event.</param>
 		/// <param name="args">The <see cref="BelveNex.Plugins.UI.EditorInitializedEventArgs"/> instance containing the event data.</param>
-		private void SetEditor_ActivityInitializing(object sender, EditorInitializedEventArgs args)
+		private void SelectListItemEditor_ActivityInitializing(object sender, EditorInitializedEventArgs args)
 		{
 			this.efFinder.Reset();
             this.efFinder.ParentHandle = this.Action.Presentation.MainWindowHandle;
@@ -194,9 +194,9 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
 			{
 				// Only the first session definition is used. An empty sequence gives null, and
 				// nothing is attached.
-				string element = this.Action.Presentation.Callback.GetActionSessionDefinitions(this.Action.Info.Tag, sessionName).FirstOrDefault();
-				if (!string.IsNullOrEmpty(element))
-					hasSessionDef = this.efFinder.AttachToSession(element);
+				string definition = this.Action.Presentation.Callback.GetActionSessionDefinitions(this.Action.Info.Tag, sessionName).FirstOrDefault();
+				if (!string.IsNullOrEmpty(definition))
+					hasSessionDef = this.efFinder.AttachToSession(definition);
 			}
 			catch
 			{

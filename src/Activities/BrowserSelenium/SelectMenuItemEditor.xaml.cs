@@ -61,9 +61,9 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
 			// gives index -1 and leaves the selection unchanged.
 			if (Binder != null && !string.IsNullOrEmpty(Binder.SessionName))
 			{
-				int b = this.Sessions.ToList().IndexOf(Binder.SessionName);
-				if (b >= 0)
-					this.cmbGetSessionName.SelectedIndex = b;
+				int index = this.Sessions.ToList().IndexOf(Binder.SessionName);
+				if (index >= 0)
+					this.cmbGetSessionName.SelectedIndex = index;
 			}
 		}
 
@@ -193,9 +193,9 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
 			{
 				// Only the first session definition is used. An empty sequence gives null, and
 				// nothing is attached.
-				string element = this.Action.Presentation.Callback.GetActionSessionDefinitions(this.Action.Info.Tag, sessionName).FirstOrDefault();
-				if (!string.IsNullOrEmpty(element))
-					hasSessionDef = this.efFinder.AttachToSession(element);
+				string definition = this.Action.Presentation.Callback.GetActionSessionDefinitions(this.Action.Info.Tag, sessionName).FirstOrDefault();
+				if (!string.IsNullOrEmpty(definition))
+					hasSessionDef = this.efFinder.AttachToSession(definition);
 			}
 			catch
 			{

@@ -175,10 +175,10 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
         private void cmbGetSessionName_SelectionChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
             bool handled = false;
-            string oldValue = (string)e.NewValue;
+            string sessionName = (string)e.NewValue;
             // An empty selection, or a name that is not among Sessions, resets the locator without
             // looking up a definition.
-            if (string.IsNullOrEmpty(oldValue) || Sessions.All(x => x != oldValue))
+            if (string.IsNullOrEmpty(sessionName) || Sessions.All(x => x != sessionName))
             {
                 efFinder.SetToDefault();
                 return;
@@ -189,7 +189,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
             // definition file.
             try
             {
-                var definitionFilePath = Action.Presentation.Callback.GetActionSessionDefinitions(Action.Info.Tag, oldValue).FirstOrDefault();
+                var definitionFilePath = Action.Presentation.Callback.GetActionSessionDefinitions(Action.Info.Tag, sessionName).FirstOrDefault();
                 if (!string.IsNullOrEmpty(definitionFilePath))
                     handled = efFinder.AttachToSession(definitionFilePath);
             }

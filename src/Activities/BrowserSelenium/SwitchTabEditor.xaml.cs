@@ -18,7 +18,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
         public SwitchTabEditor()
         {
             InitializeComponent();
-            ActivityChanged += NavigateEditor_ActivityChanged;
+            ActivityChanged += SwitchTabEditor_ActivityChanged;
             ActivityValidating += BrowserProperty_ActivityValidating;
         }
 
@@ -40,7 +40,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
             args.IsValid = true;
         }
 
-        void NavigateEditor_ActivityChanged(object sender, ActivityChangedEventArgs args)
+        void SwitchTabEditor_ActivityChanged(object sender, ActivityChangedEventArgs args)
         {
             // Runs each time another activity is loaded into this pane, so the main section always
             // opens expanded.

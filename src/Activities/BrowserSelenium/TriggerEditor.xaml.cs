@@ -112,8 +112,8 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
         private void cmbGetSessionName_SelectionChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
             bool handled = false;
-            string oldValue = (string)e.NewValue;
-            if (string.IsNullOrEmpty(oldValue) || Sessions.All(x => x != oldValue))
+            string sessionName = (string)e.NewValue;
+            if (string.IsNullOrEmpty(sessionName) || Sessions.All(x => x != sessionName))
             {
                 efFinder.SetToDefault();
                 return;
@@ -121,7 +121,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.BrowserSelenium
 
             try
             {
-                var definitionFilePath = Action.Presentation.Callback.GetActionSessionDefinitions(Action.Info.Tag, oldValue).FirstOrDefault();
+                var definitionFilePath = Action.Presentation.Callback.GetActionSessionDefinitions(Action.Info.Tag, sessionName).FirstOrDefault();
                 if (!string.IsNullOrEmpty(definitionFilePath))
                     handled = efFinder.AttachToSession(definitionFilePath);
             }

@@ -80,14 +80,14 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.Input
             {
                 // The marker goes in at the caret, and the caret ends up after it. Example: text
                 // "ab", caret 1, marker of length 5 gives "a"+marker+"b" with the caret at 6.
-                int i = txtKeystrokes.CaretIndex;
-                String s = txtKeystrokes.Text ?? String.Empty;
-                String d = SendKeystrokesActivity.GetDefaultMarker(key);
+                int caret = txtKeystrokes.CaretIndex;
+                String text = txtKeystrokes.Text ?? String.Empty;
+                String marker = SendKeystrokesActivity.GetDefaultMarker(key);
                 // A key with no default marker inserts nothing.
-                if (d != null)
+                if (marker != null)
                 {
-                    txtKeystrokes.Text = s.Substring(0, i) + d + s.Substring(i);
-                    txtKeystrokes.CaretIndex = i + d.Length; 
+                    txtKeystrokes.Text = text.Substring(0, caret) + marker + text.Substring(caret);
+                    txtKeystrokes.CaretIndex = caret + marker.Length; 
                 }
             }
 
