@@ -80,7 +80,7 @@ namespace BelveNex.Plugins.Dissection.UI.Controls
                 {
                     HasVisibleItem = true;
                     // Editor is not null-checked here, unlike in the event handlers.
-                    if (!Editor.ValidatePlain((Control)this.dgProperties,
+                    if (!Editor.ValidatePlain(this.dgProperties,
                             !string.IsNullOrWhiteSpace(PropertyBinding.Value),
                             string.Format(R.SpecifyValidPropertyValue_f, PropertyBinding.Name)))
                     {
@@ -91,7 +91,7 @@ namespace BelveNex.Plugins.Dissection.UI.Controls
 
             // Runs only when every enabled value passed; with no enabled property, or an empty
             // list, this reports that at least one must be enabled.
-            return Editor.ValidatePlain((Control) dgProperties,
+            return Editor.ValidatePlain(dgProperties,
                                         HasVisibleItem,
                                         R.SpecifyEnableAtLeastOneProperty);
         }

@@ -649,7 +649,7 @@ namespace BelveNex.Plugins.Dissection.UI.Controls
                         if (string.IsNullOrEmpty(title))
                             title = Windows.GetWindowTextW(windowHandle);
 
-                        mCurrentAdapter.AttachTo((IntPtr) windowHandle, title, url);
+                        mCurrentAdapter.AttachTo(windowHandle, title, url);
 
                         SetToReady();
                     }

@@ -9,7 +9,7 @@ namespace BelveNex.Plugins.Dissection.UI.Converters
 	/// <summary>
 	/// Takes a browser type and returns whether it supports automation
 	/// </summary>
-	[ValueConversion(typeof(DateTime), typeof(string))]
+	[ValueConversion(typeof(BrowserType), typeof(bool))]
 	public class BrowserAutomatabilityConverter : IValueConverter
 	{
 		public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)

@@ -61,9 +61,7 @@ namespace BelveNex.Plugins.Dissection.UI.Windows
 		{
 			if (node == null) return;
 
-            // Clearing twice has the same effect as clearing once; the list is emptied before the
-            // node's properties are copied in.
-            ObjectBinder.ObjectProperties.Clear();
+            // The list is emptied before the node's properties are copied in.
             ObjectBinder.ObjectProperties.Clear();
             foreach (var prop in node.Properties)
                 ObjectBinder.ObjectProperties.Add(new ObjectPropertyBinding(prop.Name,(prop.Value??String.Empty).Replace("%","%%"),prop.IsEnabled));

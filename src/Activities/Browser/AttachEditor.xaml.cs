@@ -84,19 +84,16 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.Browser
             }
             binder.SessionName = txtSessionName.Text;
 
-            bool matchByWindowHandle;
             // Criterion text is written only for ticked boxes. Unticked criteria keep their
             // earlier values in the binder.
-            binder.MatchByWindowHandle = matchByWindowHandle = cbMatchWinHndl.IsChecked == true;
-            if (matchByWindowHandle) binder.WindowHandle = txtMatchWinHndl.Text;
+            binder.MatchByWindowHandle = cbMatchWinHndl.IsChecked == true;
+            if (binder.MatchByWindowHandle) binder.WindowHandle = txtMatchWinHndl.Text;
 
-            bool matchByWindowTitle;
-            binder.MatchByWindowTitle = matchByWindowTitle = cbMatchWinTitle.IsChecked == true;
-            if (matchByWindowTitle) binder.WindowTitle = txtMatchWinTitle.Text;
+            binder.MatchByWindowTitle = cbMatchWinTitle.IsChecked == true;
+            if (binder.MatchByWindowTitle) binder.WindowTitle = txtMatchWinTitle.Text;
 
-            bool matchByUrl;
-            binder.MatchByUrl = matchByUrl = cbMatchUrl.IsChecked == true;
-            if (matchByUrl) binder.Url = txtMatchUrl.Text;
+            binder.MatchByUrl = cbMatchUrl.IsChecked == true;
+            if (binder.MatchByUrl) binder.Url = txtMatchUrl.Text;
         }
 
         void AttachEditor_ActivityChanged(object sender, ActivityChangedEventArgs args)

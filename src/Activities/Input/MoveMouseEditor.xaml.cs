@@ -124,7 +124,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.Input
             {
                 // Any failure during a move is shown to the user instead of escaping the hook
                 // callback.
-                MessageBox.Show(ex.Message.ToString());
+                MessageBox.Show(ex.Message);
             }
         }
         #endregion

@@ -70,7 +70,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.Interactivity
       expGeneral.IsExpanded = true;
 
       // Tracking settings stay collapsed unless filtering is enabled on the binder.
-      expTracking.IsExpanded = ((DissectionBinder)Binder).IsFilteringEnabled;
+      expTracking.IsExpanded = Binder.IsFilteringEnabled;
     }
 
     //-----------------------------------------------------------------------

@@ -59,7 +59,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.Interactivity
       expGeneral.IsExpanded = true;
 
       // Tracking settings open only when filtering is enabled.
-      expTracking.IsExpanded = ((DissectionBinder)Binder).IsFilteringEnabled;
+      expTracking.IsExpanded = Binder.IsFilteringEnabled;
     }
 
     //-----------------------------------------------------------------------

@@ -54,7 +54,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.Interactivity
         protected void Editor_ActivityChanged(object sender, ActivityChangedEventArgs args)
         {
             expGeneral.IsExpanded = true;
-            expTracking.IsExpanded = ((DissectionBinder)Binder).IsFilteringEnabled;
+            expTracking.IsExpanded = Binder.IsFilteringEnabled;
         }
     } 
     #endregion 

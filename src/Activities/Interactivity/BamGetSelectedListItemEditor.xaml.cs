@@ -70,7 +70,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.Interactivity
         {
             expGeneral.IsExpanded = true;
             // The tracking section opens only when filtering is already enabled.
-            expTracking.IsExpanded = ((DissectionBinder)Binder).IsFilteringEnabled;
+            expTracking.IsExpanded = Binder.IsFilteringEnabled;
         }
     }
 }

@@ -59,7 +59,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.Interactivity
         {
             BamLoopListBinder binder = (BamLoopListBinder)Binder;
             expGeneral.IsExpanded = true;
-            expTracking.IsExpanded = ((DissectionBinder)Binder).IsFilteringEnabled;
+            expTracking.IsExpanded = Binder.IsFilteringEnabled;
             // The advanced section opens when any of its options differs from default, so set
             // values are not hidden.
             expAdvanced.IsExpanded = binder.PopulateDataset || binder.IsIncludeItemsSet || binder.IsExcludeItemsSet || binder.Sorting != BamSort.None;

@@ -68,7 +68,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.Interactivity
         {
             var binder = Binder as BamLoopTreeBinder;
             expGeneral.IsExpanded = true;
-            expTracking.IsExpanded = ((DissectionBinder)Binder).IsFilteringEnabled;
+            expTracking.IsExpanded = Binder.IsFilteringEnabled;
             // Advanced opens whenever any option in it differs from its default, so values that
             // are set are not hidden.
             expAdvanced.IsExpanded =

@@ -79,7 +79,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.Interactivity
     {
       expGeneral.IsExpanded = true;
 
-      expTracking.IsExpanded = ((DissectionBinder)Binder).IsFilteringEnabled;
+      expTracking.IsExpanded = Binder.IsFilteringEnabled;
     }
 
     //-----------------------------------------------------------------------

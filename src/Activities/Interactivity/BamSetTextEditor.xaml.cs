@@ -61,7 +61,7 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.Interactivity
       expGeneral.IsExpanded = true;
 
       // Tracking settings open only when filtering is enabled on the binder.
-      expTracking.IsExpanded = ((DissectionBinder)Binder).IsFilteringEnabled;
+      expTracking.IsExpanded = Binder.IsFilteringEnabled;
     }
 
     //-----------------------------------------------------------------------

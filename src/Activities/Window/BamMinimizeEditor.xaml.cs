@@ -68,12 +68,12 @@ namespace BelveNex.Plugins.Dissection.UI.Activities.Window
             // enabled, though class and handle are recorded too.
             if (args.Window != null)
             {
-                ((DissectionBinder)Binder).IsFilteredByWindowTitle = true;
-                ((DissectionBinder)Binder).IsFilteredByWindowClass = false;
-                ((DissectionBinder)Binder).IsFilteredByWindowHandle = false;
-                ((DissectionBinder)Binder).WindowTitle = args.Window.Title?.Replace("%", "%%");
-                ((DissectionBinder)Binder).WindowClass = args.Window.Class?.Replace("%", "%%");
-                ((DissectionBinder)Binder).WindowHandle = args.Window.Hwnd.ToString() ?? "";
+                Binder.IsFilteredByWindowTitle = true;
+                Binder.IsFilteredByWindowClass = false;
+                Binder.IsFilteredByWindowHandle = false;
+                Binder.WindowTitle = args.Window.Title?.Replace("%", "%%");
+                Binder.WindowClass = args.Window.Class?.Replace("%", "%%");
+                Binder.WindowHandle = args.Window.Hwnd.ToString() ?? "";
             }
         }
 
