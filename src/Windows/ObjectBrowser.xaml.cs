@@ -186,8 +186,8 @@ namespace BelveNex.Plugins.Dissection.UI.Windows
 
 			// Clears the minimize and maximize buttons by editing the native window style; this
 			// needs the handle, which exists only after Loaded.
-			var p = (uint)BelveNex.Utilities.WinApi.Windows.GetWindowLong(handle, GWL.GWL_STYLE);
-			BelveNex.Utilities.WinApi.Windows.SetWindowLong(handle, GWL.GWL_STYLE, (p & ~(uint)WindowsWindowStyles.WS_MAXIMIZEBOX & ~(uint)WindowsWindowStyles.WS_MINIMIZEBOX));
+			var style = (uint)BelveNex.Utilities.WinApi.Windows.GetWindowLong(handle, GWL.GWL_STYLE);
+			BelveNex.Utilities.WinApi.Windows.SetWindowLong(handle, GWL.GWL_STYLE, (style & ~(uint)WindowsWindowStyles.WS_MAXIMIZEBOX & ~(uint)WindowsWindowStyles.WS_MINIMIZEBOX));
 		}
 
 		private void OK_Click(object sender, RoutedEventArgs e)

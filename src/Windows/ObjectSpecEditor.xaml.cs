@@ -20,7 +20,7 @@ namespace BelveNex.Plugins.Dissection.UI.Windows
 	public partial class ObjectSpecEditor
 	{
 		/// <summary>
-		/// Native window style bits that are removed in ObjectBrowserWindow_Loaded.
+		/// Native window style bits that are removed in ObjectSpecEditor_Loaded.
 		/// </summary>
 		private const uint WS_MINIMIZEBOX = 0x00020000;
 		private const uint WS_MAXIMIZEBOX = 0x00010000;
@@ -61,7 +61,7 @@ namespace BelveNex.Plugins.Dissection.UI.Windows
 			parameters.Sort();
 			cmbTypes.ItemsSource = parameters;
 
-			Loaded += ObjectBrowserWindow_Loaded;
+			Loaded += ObjectSpecEditor_Loaded;
 		}
 
 		
@@ -231,12 +231,12 @@ namespace BelveNex.Plugins.Dissection.UI.Windows
 				args.AllowSelection =  MatchingWindows.Any(w => w.Handle == args.Current.WindowHandle);			
 		}
 
-		private void ObjectBrowserWindow_Loaded(object sender, RoutedEventArgs e)
+		private void ObjectSpecEditor_Loaded(object sender, RoutedEventArgs e)
 		{
 			var handle = new WindowInteropHelper(this).Handle;
 
-			var p = (uint)BelveNex.Utilities.WinApi.Windows.GetWindowLong(handle, GWL.GWL_STYLE);
-			BelveNex.Utilities.WinApi.Windows.SetWindowLong(handle, GWL.GWL_STYLE, (p & ~WS_MAXIMIZEBOX & ~WS_MINIMIZEBOX));
+			var style = (uint)BelveNex.Utilities.WinApi.Windows.GetWindowLong(handle, GWL.GWL_STYLE);
+			BelveNex.Utilities.WinApi.Windows.SetWindowLong(handle, GWL.GWL_STYLE, (style & ~WS_MAXIMIZEBOX & ~WS_MINIMIZEBOX));
 		}
 
 		private void OK_Click(object sender, RoutedEventArgs e)

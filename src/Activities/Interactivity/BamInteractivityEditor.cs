@@ -38,12 +38,12 @@ public class BamInteractivityEditor : ActivityPropertyPane
             return null;
 
 
-        String e = Regex.Escape(expr);
+        String pattern = Regex.Escape(expr);
         // Escape first so that other metacharacters stay literal, then restore the escaped
         // wildcards. For example, "a.b*" becomes "^a\.b.*$".
-        e = e.Replace(@"\*", ".*").Replace(@"\?", ".");
+        pattern = pattern.Replace(@"\*", ".*").Replace(@"\?", ".");
 
-        return new Regex("^" + e + "$", RegexOptions.IgnoreCase);
+        return new Regex("^" + pattern + "$", RegexOptions.IgnoreCase);
 
     }
     /// <summary>
