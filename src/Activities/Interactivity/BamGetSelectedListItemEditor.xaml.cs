@@ -1,6 +1,5 @@
 using BelveNex.Accessibility;
 using BelveNex.Plugins.Dissection.Activities.Interactivity;
-using BelveNex.Plugins.Dissection.Binders;
 using BelveNex.Plugins.Dissection.Binders.Interactivity;
 using BelveNex.Plugins.UI;
 using System.Windows;

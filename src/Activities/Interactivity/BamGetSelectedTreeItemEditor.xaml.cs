@@ -2,7 +2,6 @@ using BelveNex.Accessibility;
 using BelveNex.Accessibility.UI;
 using BelveNex.Accessibility.UI.Controls;
 using BelveNex.Plugins.Dissection.Activities.Interactivity;
-using BelveNex.Plugins.Dissection.Binders;
 using BelveNex.Plugins.Dissection.Binders.Interactivity;
 using BelveNex.Plugins.UI;
 using RUI = BelveNex.Resources.Plugins.Dissection.R;

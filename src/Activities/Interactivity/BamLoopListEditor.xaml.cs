@@ -1,7 +1,6 @@
 using BelveNex.Accessibility;
 using BelveNex.Accessibility.UI;
 using BelveNex.Plugins.Dissection.Activities.Interactivity;
-using BelveNex.Plugins.Dissection.Binders;
 using BelveNex.Plugins.Dissection.Binders.Interactivity;
 using BelveNex.Plugins.UI;
 using System.Windows;

@@ -8,7 +8,6 @@ using Bindings = BelveNex.Plugins.Dissection.Binders.Interactivity;
 
 using BelveNex.Plugins.UI;
 
-using BelveNex.Plugins.Dissection.Binders;
 
 //-----------------------------------------------------------------------
 

@@ -1,7 +1,6 @@
 using System.Windows;
 
 using BelveNex.Plugins.Dissection.Activities.Window;
-using BelveNex.Plugins.Dissection.Binders;
 using BelveNex.Plugins.UI;
 
 namespace BelveNex.Plugins.Dissection.UI.Activities.Window
